@@ -164,7 +164,6 @@ namespace Ip2LocationOLD {
             }
             var minIndex = 0;
             var maxIndex = _ipRng2Loc.Length - 1;
-            UInt64 index = 0;
             while (maxIndex >= minIndex) {
                 var i = minIndex + ((maxIndex - minIndex) / 2);
 
@@ -176,12 +175,11 @@ namespace Ip2LocationOLD {
                         minIndex = i + 1;
                     }
                     else {
-                        index = _ipRng2Loc[i].LocationId - 1;
-                        break;
+                        return _ipLocData[_ipRng2Loc[i].LocationId - 1];
                     }
                 }
             }
-            return _ipLocData[index];
+            return null;
         }
     }
 }
