@@ -163,7 +163,8 @@ namespace DorviRix
 
                 if (item.TypeName == typeof(string).Name)
                 {
-                    ba = LengthWrap(item.PropertyInfo == null ? null : Encoding.UTF8.GetBytes((string)item.PropertyInfo.GetValue(o)));
+                    string str = item.PropertyInfo == null ? null : (string)item.PropertyInfo.GetValue(o);
+                    ba = LengthWrap(str == null ? null : Encoding.UTF8.GetBytes(str));
                 }
                 else if (item.TypeName == typeof(int).Name)
                 {
@@ -192,6 +193,13 @@ namespace DorviRix
                 else if (item.TypeName == typeof(double).Name)
                 {
                     ba = BitConverter.GetBytes(item.PropertyInfo == null ? (double)0 : (double)item.PropertyInfo.GetValue(o));
+                }
+                else if (item.TypeName == typeof(byte[]).Name && item.Size > 0)
+                {
+                    // A sized array takes exactly Size bytes with no length, cut or padded with zeros.
+                    ba = new byte[item.Size];
+                    byte[] arr = item.PropertyInfo == null ? null : (byte[])item.PropertyInfo.GetValue(o);
+                    if (arr != null) Array.Copy(arr, ba, Math.Min(arr.Length, item.Size));
                 }
                 else if (item.TypeName == typeof(byte[]).Name)
                 {
@@ -288,8 +296,13 @@ namespace DorviRix
                 }
                 else if (item.TypeName == typeof(byte[]).Name)
                 {
-                    ushort len = BitConverter.ToUInt16(ba, i);
-                    i += 2;
+                    // A sized array has no length in front: it is always Size bytes.
+                    int len = item.Size;
+                    if (len == 0)
+                    {
+                        len = BitConverter.ToUInt16(ba, i);
+                        i += 2;
+                    }
                     // A zero-length array is left null, matching how LengthWrap writes null.
                     if (len > 0)
                     {

@@ -152,8 +152,8 @@ namespace DorviRix
             using (FileStream s = File.Open(fName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 FileSize = s.Length;
-                // Position -1 means the last full chunk of the file.
-                CurChunkPos = (CurChunkPos == -1 ? (int)(FileSize / RealReadChunkSize) - 1 : CurChunkPos);
+                // Position -1 means the last chunk of the file, also when it is only partly filled.
+                CurChunkPos = (CurChunkPos == -1 ? (int)((FileSize - 1) / RealReadChunkSize) : CurChunkPos);
 
                 // Leaves the current chunk unchanged when the requested position is past end of
                 // file.

@@ -1,4 +1,3 @@
-using CoreLib.DSA;
 using CoreLib.IO;
 using CoreLib.IPTools;
 using CoreLib.Net;
@@ -103,14 +102,13 @@ namespace DorviRix.Tester
             var enumPtr = new OrderedDBPointer<VariableItemSizeClass>(0);
             enumPtr.Open(path, filename, 0);
 
-            // An item is read before the pointer moves on, so the loop stops once the last item
-            // has been loaded.
-            while (!enumPtr.IsLastItemLoaded)
+            // Each item is printed before the pointer moves on, and the loop stops after the last
+            // item is printed.
+            do
             {
                 var item=enumPtr.GetCurrentItem();
-                enumPtr.MoveToNextItem();
                 Console.WriteLine("Id={0}, SomeUInt32={1}, SomeString2={2}", item.Id, item.SomeUInt32, item.SomeString2);
-            }
+            } while (!enumPtr.IsLastItemLoaded && enumPtr.MoveToNextItem());
         }
     }
 }
