@@ -65,6 +65,7 @@ namespace NetLimiter.Service
     public T CloneAsNew()
     {
       var cln = Clone();
+      cln._id = null;
       cln.InitId();
       cln._revision = 0;
       return cln;
