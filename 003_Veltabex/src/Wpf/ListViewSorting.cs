@@ -20,11 +20,32 @@ namespace Veltabex.Wpf
     public ListView                   ListView { get; }
     public int                        SortDirection { get; set; }
 
+    /// <summary>
+    /// Sorts on clicks of the GridView's column headers, and again whenever ItemsSource changes.
+    /// </summary>
+    public ListViewSorting( ListView listView )
+      {
+      ListView = listView ?? throw new ArgumentNullException( nameof( listView ) );
+
+      if( ListView.View is GridView gv )
+        foreach( GridViewColumnHeader hdr in gv.Columns.Select( x => x.Header ).OfType<GridViewColumnHeader>() )
+          hdr.Click += hdr_Click;
+
+      DependencyPropertyDescriptor.FromProperty( ItemsControl.ItemsSourceProperty, typeof( ListView ) )
+        .AddValueChanged( ListView, OnItemsSourceChanged );
+      }
+
     private void OnItemsSourceChanged( object sender, EventArgs e )
       {
       // Re-applies the sort when a new source is set. A null source is skipped.
       if( ListView.ItemsSource != null )
+        {
+        // SortBy flips the direction of the header already sorted, so it is flipped here first
+        // to keep it.
+        if( _adorner != null )
+          SortDirection = -SortDirection;
         SortBy( _sortedColIx );
+        }
       }
 
     private void hdr_Click( object sender, RoutedEventArgs e )
@@ -59,6 +80,8 @@ namespace Veltabex.Wpf
         // Toggle Asc/Desc
         SortDirection = -SortDirection;
         _adorner.SortDirection = SortDirection;
+        // The glyph is drawn only in OnRender, so it is redrawn for the new direction.
+        _adorner.InvalidateVisual();
         }
       else
         {
@@ -68,6 +91,10 @@ namespace Veltabex.Wpf
         _adorner = new ListViewHeaderAdorner( header, SortDirection = 1 );
         _adorner.Show();
         }
+
+      // Kept so a new ItemsSource is sorted by the same column.
+      if( ListView.View is GridView gv )
+        _sortedColIx = gv.Columns.Select( x => x.Header ).OfType<GridViewColumnHeader>().ToList().IndexOf( header );
 
       ICollectionView view = CollectionViewSource.GetDefaultView( ListView.ItemsSource );
       if( view != null )

@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Media;
 
-namespace Veltabex.WPF.Adorners
+namespace Veltabex.Wpf.Adorners
 {
     public class ListViewHeaderAdorner : Adorner
     {
@@ -22,6 +22,19 @@ namespace Veltabex.WPF.Adorners
         public ListViewHeaderAdorner(UIElement adornedElement, int sortDirection) : base(adornedElement)
         {
             SortDirection = sortDirection;
+        }
+
+        /// <summary>
+        /// Adds the glyph to the header's adorner layer; Hide takes it off again.
+        /// </summary>
+        public void Show()
+        {
+            AdornerLayer.GetAdornerLayer(AdornedElement)?.Add(this);
+        }
+
+        public void Hide()
+        {
+            AdornerLayer.GetAdornerLayer(AdornedElement)?.Remove(this);
         }
 
         protected override void OnRender(DrawingContext dc)

@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 
-namespace Veltabex.WPF.Controls
+namespace Veltabex.Wpf.Controls
 {
     public interface IContentHandler
     {

@@ -1,20 +1,17 @@
 using System.Windows;
 using System.Windows.Controls;
 
-namespace Veltabex.WPF.Controls
+namespace Veltabex.Wpf.Controls
 {
     public interface ILayoutDockable
     {
         /// <summary>
-        /// Docking runs as Start, then either Cancel or Finish, all with the same navigator.
+        /// The layout the item belongs to; docking is refused while it is null.
         /// </summary>
-        void StartDocking(DockNavigator dockNav);
-        void CancelDocking(DockNavigator dockNav);
-        void FinishDocking(DockNavigator dockNav);
+        Layout Layout { get; }
         /// <summary>
-        /// Removes this item from its layout and returns it as a pane.
+        /// Takes this item out of its layout and returns the floating window that now holds it.
         /// </summary>
-        LayoutPane Detach();
-        Layout FindLayout();
+        LayoutWindow Undock();
     }
 }

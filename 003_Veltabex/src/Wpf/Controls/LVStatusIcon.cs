@@ -46,7 +46,7 @@ namespace Veltabex.Wpf.Controls
         }
 
         public static readonly DependencyProperty PathProperty =
-          DependencyProperty.Register("Path", typeof(int), typeof(LVStatusIcon), new PropertyMetadata(0));
+          DependencyProperty.Register("Path", typeof(Path), typeof(LVStatusIcon), new PropertyMetadata(null));
 
         /// <summary>
         /// Represents the explicit state of a LVStatusIcon

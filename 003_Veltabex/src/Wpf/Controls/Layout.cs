@@ -1,14 +1,22 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Input;
+using Veltabex.Wpf.Models;
 
-namespace Veltabex.WPF.Controls
+namespace Veltabex.Wpf.Controls
 {
     public abstract class LayoutItem : System.Windows.Controls.Control
     {
-        public abstract object ToModel();
+        /// <summary>
+        /// Hands the owning layout down to this item and, for splits, to every item below it.
+        /// </summary>
+        public abstract void Init(Layout layout);
+        public abstract IEnumerable<LayoutItem> Items { get; }
+        public abstract void UpdateIsShown();
+        public abstract ILayoutItemModel ToModel();
     }
 
     [System.Windows.Markup.ContentProperty(nameof(Content))]
@@ -40,6 +48,25 @@ namespace Veltabex.WPF.Controls
         /// </summary>
         public static IContentHandler ContentHandler { get; set; }
 
+        /// <summary>
+        /// The modules that panes and windows of this layout can open, looked up by id.
+        /// </summary>
+        public IEnumerable<IModuleRegistration> ModuleRegistrations { get; set; }
+
+        public Window ParentWindow => Window.GetWindow(this);
+
+        public static readonly DependencyProperty IsShownProperty = DependencyProperty.Register("IsShown",
+            typeof(bool), typeof(Layout), new PropertyMetadata(true, (d, e) => ((Layout)d).Content?.UpdateIsShown()));
+
+        /// <summary>
+        /// False while the host hides the whole layout; no module of its panes then counts as shown.
+        /// </summary>
+        public bool IsShown
+        {
+            get { return (bool)GetValue(IsShownProperty); }
+            set { SetValue(IsShownProperty, value); }
+        }
+
         RelayCommand _openWndCmd;
         /// <summary>
         /// Registered under the name PreviewLayoutClose but with bubbling routing, so it travels
@@ -69,6 +96,8 @@ namespace Veltabex.WPF.Controls
         void OnContentChanged(System.Windows.DependencyPropertyChangedEventArgs e)
         {
             var el = this.Content as System.Windows.FrameworkElement;
+            // New content learns its layout at once, before it joins the visual tree.
+            this.Content?.Init(this);
         }
 
         public static readonly System.Windows.DependencyProperty PaneDockMenuProperty =
@@ -112,20 +141,19 @@ namespace Veltabex.WPF.Controls
         }
 
         /// <summary>
-        /// The command parameter becomes the raw content of a new floating window, which opens at
-        /// screen centre.
+        /// The command parameter (a ModuleItem or a module id) becomes the module of a new floating
+        /// window, which opens at screen centre.
         /// </summary>
         void OnOpenWindow(object content)
         {
-            var wnd = CreateWindow();
-            wnd.ContentRaw = content;
+            var wnd = CreateWindow(content);
             wnd.Show();
         }
 
-        public LayoutWindow CreateWindow()
+        public LayoutWindow CreateWindow(object module = null)
         {
             var wnd = Window.GetWindow(this);
-            var newWnd = new LayoutWindow(this)
+            var newWnd = new LayoutWindow(this, module)
             {
                 WindowStartupLocation = WindowStartupLocation.CenterScreen
             };
@@ -146,9 +174,9 @@ namespace Veltabex.WPF.Controls
             base.OnApplyTemplate();
         }
 
-        public Model ToModel()
+        public LayoutModel ToModel()
         {
-            return new Model(this);
+            return new LayoutModel(this);
         }
 
         /// <summary>
@@ -158,13 +186,9 @@ namespace Veltabex.WPF.Controls
         /// <returns>The created item, or null if the model is not recognized.</returns>
         public static LayoutItem FromModel(object model)
         {
-            // Split and pane models are checked in turn; any other type, including null, yields
-            // null, so a restored layout may be empty.
-            if (model is LayoutSplit.Model)
-                return new LayoutSplit((LayoutSplit.Model)model);
-            if (model is LayoutPane.Model)
-                return new LayoutPane((LayoutPane.Model)model);
-            return null;
+            // Each model builds its own item; any other type, including null, yields null, so a
+            // restored layout may be empty.
+            return (model as ILayoutItemModel)?.ToItem();
         }
 
         #region ILayoutContainer Interface

@@ -1,4 +1,4 @@
-namespace Veltabex.WPF.Controls
+namespace Veltabex.Wpf.Controls
 {
     public enum LayoutSplitOrientation
     {

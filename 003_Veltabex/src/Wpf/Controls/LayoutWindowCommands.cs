@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Input;
 
-namespace Veltabex.WPF.Controls
+namespace Veltabex.Wpf.Controls
 {
     /// <summary>
     /// Handles commands for window controls.

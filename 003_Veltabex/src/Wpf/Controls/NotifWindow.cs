@@ -224,9 +224,8 @@ namespace Veltabex.Wpf.Controls
             var pSource = PresentationSource.FromVisual(this);
             if (pSource == null)
             {
-                // The result of this call is not assigned, so pSource stays null and the method
-                // returns false when the window has no source.
-                PresentationSource.FromVisual(Application.Current.MainWindow);
+                // Falls back to the main window's source; with neither the method returns false.
+                pSource = PresentationSource.FromVisual(Application.Current.MainWindow);
             }
 
             if (pSource == null)

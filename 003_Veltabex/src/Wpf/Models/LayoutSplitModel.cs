@@ -25,7 +25,7 @@ namespace Veltabex.Wpf.Models
 			if (item.Second != null)
 				SecondModel = item.Second.ToModel();
 
-			// Throws if either size has no value.
+			// Only the numbers are kept; LayoutSplit restores them as star sizes.
 			FirstSize = item.FirstSize.Value;
 			SecondSize = item.SecondSize.Value;
 			Orientation = item.Orientation;

@@ -1,0 +1,11 @@
+namespace Veltabex.Wpf.Controls
+{
+    public enum PaneTitleBarPlacement
+    {
+        Top,
+        Bottom,
+        Right,
+        TopBottom,
+        TopLeft,
+    }
+}

@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace Veltabex.Wpf.Controls
+{
+    /// <summary>
+    /// Button used for the template parts of EditBox.
+    /// </summary>
+    public class PathButton : Button
+    {
+    }
+}

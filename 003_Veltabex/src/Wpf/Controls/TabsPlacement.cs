@@ -1,0 +1,8 @@
+namespace Veltabex.Wpf.Controls
+{
+    public enum TabsPlacement
+    {
+        Top,
+        Bottom,
+    }
+}
