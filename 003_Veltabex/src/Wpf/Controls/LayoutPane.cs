@@ -602,7 +602,7 @@ namespace Veltabex.Wpf.Controls
             set => SetValue(ModulesProperty, value);
         }
 
-        private static readonly DependencyProperty ModulesProperty = DependencyProperty.Register(
+        public static readonly DependencyProperty ModulesProperty = DependencyProperty.Register(
             "Modules", typeof(IEnumerable), typeof(LayoutPane), new PropertyMetadata(OnModulesChanged));
 
 
