@@ -1,3 +1,4 @@
+using System;
 using System.Text.RegularExpressions;
 
 namespace NetLimiter
@@ -12,6 +13,20 @@ namespace NetLimiter
         {
             var regex = "^" + Regex.Escape(pattern).Replace(@"\*", ".*").Replace(@"\?", ".") + "$";
             return Regex.IsMatch(path, regex, RegexOptions.IgnoreCase | RegexOptions.CultureInvariant | RegexOptions.Singleline);
+        }
+
+        /// <summary>
+        /// True when path holds any of the parts; case is ignored.
+        /// </summary>
+        public static bool ContainsAny(string path, string[] parts)
+        {
+            foreach (var part in parts)
+            {
+                if (path.IndexOf(part, StringComparison.OrdinalIgnoreCase) >= 0)
+                    return true;
+            }
+
+            return false;
         }
     }
 }

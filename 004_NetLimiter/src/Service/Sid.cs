@@ -1,5 +1,8 @@
 using System;
 using System.Runtime.Serialization;
+using System.Security.Cryptography;
+using System.Security.Principal;
+using System.Text;
 
 namespace NetLimiter.Service
 {
@@ -16,6 +19,44 @@ namespace NetLimiter.Service
         internal Sid(string value)
         {
             _value = value;
+        }
+
+        /// <summary>
+        /// Parses the text form ("S-1-..."); the text is normalised, so equal SIDs compare equal.
+        /// </summary>
+        public static Sid FromString(string text) => new Sid(new SecurityIdentifier(text).Value);
+
+        /// <summary>
+        /// Reads the binary form; null bytes give a null Sid.
+        /// </summary>
+        public static Sid FromBytes(byte[] bytes) => bytes == null ? null : new Sid(new SecurityIdentifier(bytes, 0).Value);
+
+        /// <summary>
+        /// The service SID Windows derives from a service name: S-1-5-80 followed by the SHA-1 of
+        /// the upper-case name (UTF-16) read as five little-endian 32-bit sub-authorities.
+        /// </summary>
+        public static Sid FromServiceName(string serviceName)
+        {
+            byte[] hash;
+            using (var sha1 = SHA1.Create())
+                hash = sha1.ComputeHash(Encoding.Unicode.GetBytes(serviceName.ToUpperInvariant()));
+
+            var text = new StringBuilder("S-1-5-80");
+            for (int i = 0; i < hash.Length; i += 4)
+                text.Append('-').Append(BitConverter.ToUInt32(hash, i));
+
+            return new Sid(text.ToString());
+        }
+
+        public byte[] Bytes
+        {
+            get
+            {
+                var sid = new SecurityIdentifier(_value);
+                var bytes = new byte[sid.BinaryLength];
+                sid.GetBinaryForm(bytes, 0);
+                return bytes;
+            }
         }
 
         /// <summary>
