@@ -1,4 +1,3 @@
-using NetLimiter.Service.Filters;
 using System;
 using System.Runtime.Serialization;
 

@@ -192,12 +192,13 @@ namespace NetLimiter.Service.RuleScheduler
 
         /// <summary>
         /// Makes the item the timer target if it has an upcoming time earlier than the current
-        /// target, or if it already is the target, so that a change in its time re-arms the timer.
+        /// target, or if it already is the target, so that a change in its time re-arms the timer,
+        /// or if the target has no upcoming time left.
         /// </summary>
         private void OnItemUpdated(RuleSchedulerItem item)
         {
             if (item.Next != null
-                && (_nextItem == null || _nextItem == item || _nextItem.Next.NextTime > item.Next.NextTime))
+                && (_nextItem?.Next == null || _nextItem == item || _nextItem.Next.NextTime > item.Next.NextTime))
             {
                 _nextItem = item;
                 InitInternval();

@@ -83,15 +83,12 @@ namespace NetLimiter.Service.RuleScheduler
                 if (item.PrevTime > DateTime.MinValue)
                 {
                     if (Prev == null || Prev.PrevTime < item.PrevTime)
-                    {
                         Prev = item;
 
-                        if (is_action_start_stop)
-                        {
-                            if (PrevStartStop == null || PrevStartStop.PrevTime < item.PrevTime)
-                                PrevStartStop = item;
-
-                        }
+                    if (is_action_start_stop)
+                    {
+                        if (PrevStartStop == null || PrevStartStop.PrevTime < item.PrevTime)
+                            PrevStartStop = item;
                     }
 
                     if (item.Condition.Action == RuleConditionAction.Delete)

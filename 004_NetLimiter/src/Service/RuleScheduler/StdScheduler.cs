@@ -2,8 +2,6 @@ using System;
 
 using System.ServiceModel;
 using CoreLib.Net;
-using CoreLib.Linq;
-using CoreLib.Services;
 
 using System.ServiceProcess;
 using NLInterop;
