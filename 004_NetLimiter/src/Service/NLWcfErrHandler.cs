@@ -4,7 +4,6 @@ using System.ServiceModel.Dispatcher;
 using System.Collections.ObjectModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel;
-using NetLimiter.Service.Api;
 
 namespace NetLimiter.Service
 {

@@ -1,0 +1,7 @@
+namespace NetLimiter.Service.Notifications
+{
+    public enum NotificationSeverity
+    {
+        High
+    }
+}
