@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using System.ServiceModel;
-using NetLimiter.Service.AppList;
 
 namespace NetLimiter.Service.Api
 {

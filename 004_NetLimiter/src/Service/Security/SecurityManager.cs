@@ -11,7 +11,7 @@ namespace NetLimiter.Service.Security
     public class SecurityManager 
     {
         static readonly Microsoft.Extensions.Logging.ILogger<SecurityManager> _logger = 
-            Microsoft.Extensions.Logging.LoggerFactoryExtensions.CreateLogger<SecurityManager>(NetLimiter.Service.Logging.LoggerFactory);
+            Microsoft.Extensions.Logging.LoggerFactoryExtensions.CreateLogger<SecurityManager>(NetLimiter.Logging.LoggerFactory);
 
         List<AccessTableRow> _table;
 
@@ -136,7 +136,7 @@ namespace NetLimiter.Service.Security
     {
 
         static readonly Microsoft.Extensions.Logging.ILogger<AccessTableRow> _logger = 
-            Microsoft.Extensions.Logging.LoggerFactoryExtensions.CreateLogger<AccessTableRow>(NetLimiter.Service.Logging.LoggerFactory);
+            Microsoft.Extensions.Logging.LoggerFactoryExtensions.CreateLogger<AccessTableRow>(NetLimiter.Logging.LoggerFactory);
         public SecurityIdentifier Sid { get; protected set; }
 
         /// <summary>
