@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace NLInterop
 {
-    public class DnsWin32CacheRecord
+    public class DnsCacheRecord
     {
         private string _name;
         private string _addr;

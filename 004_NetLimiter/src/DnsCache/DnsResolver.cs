@@ -5,6 +5,7 @@ using NLInterop;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -12,7 +13,8 @@ using System.Threading.Tasks;
 namespace NetLimiter.DnsCache
 {
     /// <summary>
-    /// Queries fixed public resolvers for the monitored domains and hands results to the cache
+    /// Queries the servers of the appSettings key "DnsResolverServers" (comma separated; fixed
+    /// public resolvers when absent) for the monitored domains and hands results to the cache
     /// through Resolved.
     /// </summary>
     class DnsResolver
@@ -31,6 +33,12 @@ namespace NetLimiter.DnsCache
 
         public DnsResolver() 
         {
+            var servers = ConfigurationManager.AppSettings["DnsResolverServers"];
+            if (!string.IsNullOrEmpty(servers))
+            {
+                _resolvers = servers.Split(',').Select(x => (IResolver)new Resolver(x.Trim())).ToList();
+                return;
+            }
             _resolvers = new List<IResolver>
             {
                 new Resolver("8.8.8.8"),

@@ -1,4 +1,3 @@
-using NetLimiter.Notifications;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
