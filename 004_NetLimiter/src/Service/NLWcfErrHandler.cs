@@ -4,6 +4,7 @@ using System.ServiceModel.Dispatcher;
 using System.Collections.ObjectModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel;
+using NetLimiter.Service.Api;
 
 namespace NetLimiter.Service
 {

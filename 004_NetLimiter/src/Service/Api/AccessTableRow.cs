@@ -1,5 +1,6 @@
 using System.Runtime.Serialization;
 using System.ServiceModel;
+using NetLimiter.Service.AppList;
 
 namespace NetLimiter.Service.Api
 {
