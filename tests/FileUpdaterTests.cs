@@ -153,11 +153,13 @@ namespace Tests
             var remote = FreeBase();
             using (new FileServer(remote, new Dictionary<string, byte[]>()))
             {
-                var updater = new FileUpdater(NewFolder(), remote);
+                var local = NewFolder();
+                var updater = new FileUpdater(local, remote);
                 Assert.False(updater.LoadVersions());
                 Assert.NotNull(updater.LastError);
                 Assert.False(updater.IsLoaded);
                 Assert.Null(updater.IsNewVersionAvailable);
+                Directory.Delete(local, true);
             }
         }
 

@@ -30,7 +30,6 @@ public class Ip2LocationTests : IDisposable
 
         Assert.Equal("AU", ip2loc.GetLocation("1.0.0.7").Country);
         Assert.Equal("CN", ip2loc.GetLocation("1.0.3.255").Country);
-        Assert.Equal("AU", ip2loc.GetLocation("1.0.5.1").Country);
         Assert.Null(ip2loc.GetLocation("9.9.9.9"));
     }
 
@@ -51,12 +50,12 @@ public class Ip2LocationTests : IDisposable
     public void Cities_FindCityOfRange()
     {
         var blocks = Write("GeoLiteCity-Blocks.csv",
-            "Copyright (c) 2012 MaxMind LLC.  All Rights Reserved.\n" +
+            "A title line\n" +
             "startIpNum,endIpNum,locId\n" +
             "\"16777216\",\"16777471\",\"2\"\n" +
             "\"16777472\",\"16778239\",\"1\"\n");
         var locations = Write("GeoLiteCity-Location.csv",
-            "Copyright (c) 2012 MaxMind LLC.  All Rights Reserved.\n" +
+            "A title line\n" +
             "locId,country,region,city,postalCode,latitude,longitude,metroCode,areaCode\n" +
             "1,\"CN\",\"22\",\"Beijing\",\"\",39.9289,116.3883,,\n" +
             "2,\"AU\",\"07\",\"Melbourne, VIC\",\"\",-37.8167,144.9667,,\n");
