@@ -53,6 +53,7 @@ namespace Tests
             var wait = Stopwatch.StartNew();
             while (thread.ThreadState != System.Threading.ThreadState.WaitSleepJoin && wait.ElapsedMilliseconds < 10000)
                 Thread.Sleep(10);
+            Assert.Equal(System.Threading.ThreadState.WaitSleepJoin, thread.ThreadState);
             Thread.Sleep(100);
             lock (typeof(DnsCache).GetField("_resolver", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cache))
             {

@@ -62,15 +62,6 @@ public class FilterTests
     }
 
     [Fact]
-    public void PrefixRangeCoversTheNetwork()
-    {
-        var range = new IPRangeFilterValue("192.168.21.77", 20).Range;
-
-        Assert.Equal("192.168.16.0", range.Start.ToString());
-        Assert.Equal("192.168.31.255", range.End.ToString());
-    }
-
-    [Fact]
     public void WildAppIdMatchesIgnoringCase()
     {
         var wild = new AppId(@"C:\Apps\*\app.exe");

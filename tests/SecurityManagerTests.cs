@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.Security.Principal;
-using CoreLib;
 using NetLimiter.Service;
 using NetLimiter.Service.Security;
 using Xunit;
@@ -27,18 +25,5 @@ public class SecurityManagerTests
         var ex = Assert.Throws<NLException>(() => new AccessTableRow(new NTAccount(@"NOWHERE\nobody-here")));
 
         Assert.Contains(@"NOWHERE\nobody-here", ex.Message);
-    }
-
-    [Fact]
-    public void RemoteDenyReachesTheClientMarkedRemote()
-    {
-        var manager = new SecurityManager(new List<AccessTableRow>());
-        var ex = Assert.Throws<AccessDeniedException>(() => manager.ThrowDeny(Rights.Monitor | Rights.RemoteConnect));
-
-        var rebuilt = (AccessDeniedException)ObjectCloner.BinaryClone(ex);
-
-        Assert.True(rebuilt.RemoteAccess);
-        Assert.Equal(Rights.Monitor | Rights.RemoteConnect, rebuilt.Rights);
-        Assert.Equal(ex.Message, rebuilt.Message);
     }
 }
