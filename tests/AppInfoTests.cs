@@ -111,6 +111,8 @@ public class AppInfoTests : IDisposable
         Assert.Equal("Test.App_1.2.3.0_x64__pub123", info.PackageId);
         Assert.Equal("Test App", info.PackageDisplayName);
         Assert.Equal(@"Assets\First44.png", info.IconPath);
+        foreach (var app in new[] { "First", "Second" })
+            Assert.Equal($@"Assets\{app}44.png", ((StoreAppInfo)AppInfo.Create(new AppId(Path.Combine(folder, app + ".exe"), StoreSid))).IconPath);
     }
 
     [Fact]

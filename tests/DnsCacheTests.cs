@@ -85,17 +85,26 @@ namespace Tests
         }
 
         [Fact]
-        public void NameTheServerDoesNotKnowAddsNothing()
+        public void NameTheServerDoesNotKnowIsSkippedAndLaterNamesAreAdded()
         {
             var cache = new DnsCache();
-            var added = 0;
-            cache.DnsItemsAdded += (s, e) => Interlocked.Add(ref added, e.Items.Count);
+            var added = new List<string>();
+            var done = new ManualResetEventSlim();
+            var exit = (ManualResetEvent)typeof(DnsCache).GetField("_exitEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cache);
+            cache.DnsItemsAdded += (s, e) =>
+            {
+                lock (added) added.AddRange(e.Items.Select(x => x.ToString()));
+                // Ends the pass before the unknown name would go to the system resolver.
+                exit.Set();
+                done.Set();
+            };
 
-            StartAndMonitor(cache, "unknown.test");
-            Thread.Sleep(2000);
+            StartAndMonitor(cache, "unknown.test", "alpha.test");
+            var raised = done.Wait(10000);
             cache.Stop();
 
-            Assert.Equal(0, added);
+            Assert.True(raised);
+            Assert.Equal(new[] { "alpha.test -> 10.20.30.1" }, added);
         }
     }
 }

@@ -132,6 +132,20 @@ public class RuleSchedulerTests
     }
 
     [Fact]
+    public void TargetMovedLaterGivesWayToTheEarliestRule()
+    {
+        var scheduler = new RuleScheduler();
+        var first = NewRule(Cond(RuleConditionAction.Start, DateTime.UtcNow.AddHours(1)));
+        scheduler.AddRule(first);
+        var second = scheduler.AddRule(NewRule(Cond(RuleConditionAction.Start, DateTime.UtcNow.AddHours(2))));
+        first.Conditions[0] = Cond(RuleConditionAction.Start, DateTime.UtcNow.AddHours(3));
+        scheduler.UpdateRule(first);
+
+        Assert.Same(second, scheduler.NextItem);
+        scheduler.Stop();
+    }
+
+    [Fact]
     public void RuleAddedAfterTheTargetLostItsNextTimeBecomesTheTarget()
     {
         var scheduler = new RuleScheduler();

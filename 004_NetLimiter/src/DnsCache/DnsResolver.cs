@@ -231,9 +231,8 @@ namespace NetLimiter.DnsCache
                         var result = await _client.QueryAsync(domain, QueryType.A, QueryClass.IN, token);
                         if (result.HasError)
                         {
-                            // One error ends this resolver's pass, so later domains in the list
-                            // are skipped for this server.
-                            return;
+                            // A failing domain skips only itself; later domains are still asked.
+                            continue;
                         }
 
                         foreach (var answer in result.Answers) 

@@ -39,7 +39,7 @@ namespace NetLimiter.Service
                 PackageId = manifest.PackageId;
                 PackageFolder = manifest.Folder;
                 PackageDisplayName = FixAppString(manifest.DisplayName);
-                IconPath = manifest.AppIcon44;
+                IconPath = new LiteManifestReader(manifest.Folder).GetAppIcon44(AppId.Path);
             }
             catch
             { }

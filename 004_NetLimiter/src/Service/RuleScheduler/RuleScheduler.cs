@@ -192,13 +192,18 @@ namespace NetLimiter.Service.RuleScheduler
 
         /// <summary>
         /// Makes the item the timer target if it has an upcoming time earlier than the current
-        /// target, or if it already is the target, so that a change in its time re-arms the timer,
-        /// or if the target has no upcoming time left.
+        /// target, or if the target has no upcoming time left. When the item already is the
+        /// target, its time may have moved, so the earliest item is picked afresh across all items.
         /// </summary>
         private void OnItemUpdated(RuleSchedulerItem item)
         {
-            if (item.Next != null
-                && (_nextItem?.Next == null || _nextItem == item || _nextItem.Next.NextTime > item.Next.NextTime))
+            if (_nextItem == item)
+            {
+                _nextItem = _items.Where(x => x.Next != null).OrderBy(x => x.Next.NextTime).FirstOrDefault();
+                InitInternval();
+            }
+            else if (item.Next != null
+                && (_nextItem?.Next == null || _nextItem.Next.NextTime > item.Next.NextTime))
             {
                 _nextItem = item;
                 InitInternval();
