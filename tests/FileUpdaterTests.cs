@@ -119,7 +119,8 @@ namespace Tests
                 updater.OnUpdateCompleted += (s, e) => updated.TrySetResult(true);
                 Assert.True(updater.DownloadFileAsync());
                 await updater.AsyncTask;
-                Assert.True(progress > 0);
+                // Progress events are posted to the thread pool and may still be on their way.
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => progress > 0, 5000));
                 Assert.True(downloaded);
                 Assert.True(updater.FileDownloaded);
 
