@@ -8,7 +8,7 @@ namespace CoreLib.IO
     [Flags]
     public enum CopyFilesOptions:int
     {
-        Recursive = 0x00,
+        Recursive = 0x04,
         CreateDstDir = 0x01,
         Overwrite = 0x02
     }
