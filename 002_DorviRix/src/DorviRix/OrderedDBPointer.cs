@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 
 namespace DorviRix
@@ -103,6 +104,10 @@ namespace DorviRix
                         // in place.
                         LoadChunk(1);
                     }
+                    else
+                    {
+                        return false;
+                    }
                 }
                 else
                 {
@@ -205,8 +210,8 @@ namespace DorviRix
             else
             {
                 // Rounds the preferred size down to whole items, e.g. 1024 with 100-byte items
-                // gives 1000; an item larger than the preferred size gives 0.
-                RealReadChunkSize = (PreferredChunkSize / DbInfo.MaxItemSize) * DbInfo.MaxItemSize;
+                // gives 1000; an item larger than the preferred size gives one item.
+                RealReadChunkSize = Math.Max(PreferredChunkSize / DbInfo.MaxItemSize, 1u) * DbInfo.MaxItemSize;
             }
 
             LoadChunk();
@@ -225,7 +230,7 @@ namespace DorviRix
             }
             else
             {
-                RealReadChunkSize = (PreferredChunkSize / DbInfo.MaxItemSize) * DbInfo.MaxItemSize;
+                RealReadChunkSize = Math.Max(PreferredChunkSize / DbInfo.MaxItemSize, 1u) * DbInfo.MaxItemSize;
             }
         }
 
