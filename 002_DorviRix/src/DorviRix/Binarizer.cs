@@ -145,9 +145,9 @@ namespace DorviRix
                 int origLen = baOrig == null ? 0 : baOrig.Length;
 
                 byte[] ret = new byte[origLen + 2];
-                // The prefix is a ushort, so data over 65535 bytes would have its length
-                // truncated; e.g. 70000 bytes stores 4464.
-                BitConverter.GetBytes((ushort)origLen).CopyTo(ret, 0);
+                // The prefix is a ushort, so data over 65535 bytes throws an OverflowException
+                // rather than storing a truncated length.
+                BitConverter.GetBytes(checked((ushort)origLen)).CopyTo(ret, 0);
 
                 if (origLen > 0)
                 {
