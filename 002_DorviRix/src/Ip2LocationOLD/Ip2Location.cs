@@ -22,6 +22,10 @@ namespace Ip2LocationOLD {
         public bool IsIpLower(IPAddress ip) {
             var ipBytes = ip.GetAddressBytes();
             var startBytes = Start.GetAddressBytes();
+            // An IPv4 address sorts below every IPv6 address, so it is in no range of the other family.
+            if (ipBytes.Length != startBytes.Length) {
+                return ipBytes.Length < startBytes.Length;
+            }
 
             for (var i = 0; i < startBytes.Length; i++) {
                 if (ipBytes[i] < startBytes[i]) {
@@ -42,6 +46,9 @@ namespace Ip2LocationOLD {
         public bool IsIpHigher(IPAddress ip) {
             var ipBytes = ip.GetAddressBytes();
             var endBytes = End.GetAddressBytes();
+            if (ipBytes.Length != endBytes.Length) {
+                return ipBytes.Length > endBytes.Length;
+            }
 
             for (var i = 0; i < endBytes.Length; i++) {
                 if (ipBytes[i] > endBytes[i]) {
