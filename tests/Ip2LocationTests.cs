@@ -31,6 +31,7 @@ public class Ip2LocationTests : IDisposable
         Assert.Equal("AU", ip2loc.GetLocation("1.0.0.7").Country);
         Assert.Equal("CN", ip2loc.GetLocation("1.0.3.255").Country);
         Assert.Null(ip2loc.GetLocation("9.9.9.9"));
+        Assert.Null(ip2loc.GetLocation("100:7::"));
     }
 
     [Fact]
@@ -44,6 +45,7 @@ public class Ip2LocationTests : IDisposable
 
         Assert.Equal("SG", ip2loc.GetLocation("2001:208::1").Country);
         Assert.Null(ip2loc.GetLocation("2001:209::1"));
+        Assert.Null(ip2loc.GetLocation("32.1.2.0"));
     }
 
     [Fact]

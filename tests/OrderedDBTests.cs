@@ -29,6 +29,13 @@ public class OrderedDBTests : IDisposable
         public byte[] Tag { get; set; }
     }
 
+    public class BigRec
+    {
+        public int Id { get; set; }
+        [OrderedDBPropertySize(2000)]
+        public byte[] Blob { get; set; }
+    }
+
     static void WriteAndAppend<T>(string dir, string name, Func<int, T> make, int n, uint chunkSize) where T : class
     {
         var db = OrderedDB<T, int>.Open(dir, name, true, chunkSize);
@@ -47,6 +54,7 @@ public class OrderedDBTests : IDisposable
         Assert.True(ptr.Open(dir, name));
         var all = new List<T>();
         do all.Add(ptr.GetCurrentItem()); while (!ptr.IsLastItemLoaded && ptr.MoveToNextItem());
+        Assert.False(ptr.MoveToNextItem());
         return all;
     }
 
@@ -68,6 +76,14 @@ public class OrderedDBTests : IDisposable
         Assert.Equal(40, OrderedDB<VarRec, int>.GetLastItem(Dir, "var").Id);
         Assert.Equal(1, OrderedDB<FixRec, int>.GetFirstItem(Dir, "fix").Id);
         Assert.Equal(110, OrderedDB<FixRec, int>.GetLastItem(Dir, "fix").Id);
+    }
+
+    [Fact]
+    public void ReadsFixedRecordsLargerThanTheReadersChunk()
+    {
+        WriteAndAppend(Dir, "big", i => new BigRec { Id = i, Blob = new byte[] { (byte)i } }, 3, 4096);
+        Assert.Equal(Enumerable.Range(1, 13), ReadAll<BigRec>(Dir, "big").Select(r => r.Id));
+        Assert.Equal(13, OrderedDB<BigRec, int>.GetLastItem(Dir, "big").Id);
     }
 
     [Fact]
@@ -101,6 +117,8 @@ public class OrderedDBTests : IDisposable
         Assert.Equal(ba.Length, length);
         Assert.Equal("", back.Name);
         Assert.Null(back.Data);
+        // A length over the ushort prefix is refused rather than written truncated.
+        Assert.Throws<OverflowException>(() => Binarizer.ToByteArray(new VarRec { Name = new string('x', 70000) }, ci));
 
         var fci = new ClassInfo(typeof(FixRec));
         ba = Binarizer.ToByteArray(new FixRec { Id = 4, Tag = new byte[] { 1, 2 } }, fci);
