@@ -112,7 +112,7 @@ namespace Veltabex.Wpf.Controls
 
             ModuleItem module = null;
 
-            if (_tabDragger.TrackedTabsItem != null)
+            if (_tabDragger?.TrackedTabsItem != null)
             {
                 ListBoxItem tab = _tabDragger.TrackedTabsItem;
                 // Stop tracking before removing the tab, otherwise the dragger would keep
@@ -125,7 +125,7 @@ namespace Veltabex.Wpf.Controls
             // is detached instead.
             if (module == null && ViewModel!.Modules.Count > 1)
             {
-                module = Tabs.SelectedItem as ModuleItem;
+                module = Tabs?.SelectedItem as ModuleItem;
             }
 
             if (module == null)
@@ -403,6 +403,7 @@ namespace Veltabex.Wpf.Controls
                     // not reused.
                     _tabDragger.Dispose();
                     _tabDragger = null;
+                    Tabs = null;
                 }
                 if (tabs != null)
                 {
