@@ -110,8 +110,8 @@ namespace Veltabex.Wpf
           }
 
         // The other columns follow as tie-breakers in column order, all in the same direction.
-        // Every column Header must be a GridViewColumnHeader, or the cast throws.
-        foreach( string str in ( ( GridView )ListView.View ).Columns.Select( x => ( ( GridViewColumnHeader )x.Header ).Tag as string ) )
+        // A Header that is no GridViewColumnHeader (plain text) counts as one without a Tag.
+        foreach( string str in ( ( GridView )ListView.View ).Columns.Select( x => ( x.Header as GridViewColumnHeader )?.Tag as string ) )
           {
           if( str != sortBy )
             view.SortDescriptions.Add( new SortDescription( str, direction ) );
