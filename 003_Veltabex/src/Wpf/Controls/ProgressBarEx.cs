@@ -54,7 +54,7 @@ namespace Veltabex.Wpf.Controls
         static ProgressBarEx()
         {
             ValueProperty = DependencyProperty.Register(nameof(Value), typeof(double), typeof(ProgressBarEx), new PropertyMetadata(0.0, new PropertyChangedCallback(OnValueChanged)));
-            MinimumProperty = DependencyProperty.Register(nameof(Minimum), typeof(double), typeof(ProgressBarEx), new PropertyMetadata(0.0));
+            MinimumProperty = DependencyProperty.Register(nameof(Minimum), typeof(double), typeof(ProgressBarEx), new PropertyMetadata(0.0, new PropertyChangedCallback(OnMaximumChanged)));
             MaximumProperty = DependencyProperty.Register(nameof(Maximum), typeof(double), typeof(ProgressBarEx), new PropertyMetadata(100.0, new PropertyChangedCallback(OnMaximumChanged)));
 
             DefaultStyleKeyProperty.OverrideMetadata(typeof(ProgressBarEx), new FrameworkPropertyMetadata(typeof(ProgressBarEx)));
@@ -64,9 +64,9 @@ namespace Veltabex.Wpf.Controls
         {
             base.OnApplyTemplate();
             _indicator = Template.FindName("PART_Indicator", this) as Grid;
-            // Throws if the template has no PART_Indicator Grid. The part must have exactly two
-            // columns: filled and remaining.
-            if (_indicator.ColumnDefinitions.Count != 2)
+            // The PART_Indicator Grid is optional; when present it must have exactly two columns:
+            // filled and remaining.
+            if (_indicator == null || _indicator.ColumnDefinitions.Count != 2)
             {
                 _indicator = null;
                 return;
@@ -106,8 +106,7 @@ namespace Veltabex.Wpf.Controls
         }
 
         /// <summary>
-        /// Minimum changes have no callback, so the bar updates only on the next Value or Maximum
-        /// change.
+        /// Also the callback of Minimum, so a change of either end of the range updates the bar.
         /// </summary>
         private static void OnMaximumChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
