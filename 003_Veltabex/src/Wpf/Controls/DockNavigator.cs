@@ -46,7 +46,8 @@ namespace Veltabex.Wpf.Controls
         public const int IxNavBtnMax = 9;
 
         /// <summary>
-        /// Pane rectangles in Layout coordinates, filled by AddRect each time CreateNavWnd runs.
+        /// Pane rectangles in Layout coordinates, collected afresh by AddRect each time CreateNavWnd
+        /// runs.
         /// </summary>
         private List<DockNavRect> _rects = new List<DockNavRect>();
         private DockNavRect _currentRect;
@@ -131,6 +132,7 @@ namespace Veltabex.Wpf.Controls
             DockNavWindow.Create(this);
 
             // collect DockPane rectangles
+            _rects.Clear();
             AddRect(Layout.Content);
         }
 
@@ -272,7 +274,11 @@ namespace Veltabex.Wpf.Controls
             if (_activeNavBtnIx > -1)
             {
                 DoDocking(_activeNavBtnIx);
+                // The target and its preview belong to this drag; the next one starts without them.
+                _activeNavBtnIx = -1;
+                NavBtnOnMouseLeave();
             }
+            _currentRect = null;
 
             if (_dockedWnd != null)
             {
@@ -309,7 +315,7 @@ namespace Veltabex.Wpf.Controls
 
         /// <summary>
         /// Runs on every move of the floating window. CreateNavWnd does nothing once the navigator
-        /// is hosted, but AddRect still appends pane rectangles each time.
+        /// is hosted, but the pane rectangles are still collected again each time.
         /// </summary>
         protected void OnMoving()
         {
