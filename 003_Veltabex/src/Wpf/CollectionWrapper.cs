@@ -52,8 +52,16 @@ namespace Veltabex.Wpf
           }
         }
 
-      // New items are appended at the end, whatever their source index. A Reset carries neither
-      // list and changes nothing.
+      // A Reset (the source cleared) carries neither list, so the items are created afresh from
+      // the source.
+      if( e.Action == NotifyCollectionChangedAction.Reset )
+        {
+        this.Clear();
+        foreach( object item in ( IEnumerable )sender )
+          this.Add( _itemCreator( item ) );
+        }
+
+      // New items are appended at the end, whatever their source index.
       if( e.NewItems != null )
         {
         foreach( object newItem in e.NewItems )
