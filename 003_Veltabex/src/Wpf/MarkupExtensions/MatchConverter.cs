@@ -15,9 +15,9 @@ namespace Veltabex.Wpf.MarkupExtensions
 
 		public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 			{
-            // Returns the parameter whatever the value, so it fits a checked radio button, and
-            // throws when the parameter is null.
-            return parameter.ToString();
+            // Returns the parameter only for a checked radio button, and then throws when the
+            // parameter is null; an unchecked one leaves the source as it is.
+            return (value as bool?) == true ? parameter.ToString() : Binding.DoNothing;
 			}
 		}
 	}
