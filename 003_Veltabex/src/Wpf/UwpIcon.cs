@@ -154,9 +154,18 @@ namespace Veltabex.Wpf
 		if (FindBestIcon44(scaling: 200, targetSize: 88)) return;
 		if (FindBestIcon44(scaling: 0, targetSize: 96)) return;
 		if (FindBestIcon44(scaling: 400, targetSize: 176)) return;
-		// When the largest candidate is reached with no stop, FilePath may be set but Image is
-		// never loaded.
 		if (FindBestIcon44(scaling: 0, targetSize: 256)) return;
+
+		// No larger candidate is left to prove the last one found worse, so it is loaded here.
+		if (ResultingSize > 0)
+			try
+				{
+				Image = new BitmapImage(new Uri(FilePath));
+
+				if (Image != null && Image.CanFreeze)
+					Image.Freeze(); // faster UI display
+				}
+			catch { }
 		}//End of method FindBestIcon44
 		
 
@@ -204,7 +213,7 @@ namespace Veltabex.Wpf
 				var dif1 = Math.Abs(1 - desiredScaledSize / ResultingSize);
 
 				// new
-				var dif2 = Math.Abs(1 - ((double)targetSize / ResultingSize));
+				var dif2 = Math.Abs(1 - desiredScaledSize / targetSize);
 
 				if (dif1 <= dif2)
 					{
@@ -260,6 +269,7 @@ namespace Veltabex.Wpf
 		if (!IsDarkTheme)
 			{
 			// LIGHT THEME
+			BgRequired = false;
 
 			if (Format(size, isTargetSize, UnplatedType.LightUnplated, ContrastType.None, out res))
 				return true;
