@@ -41,6 +41,8 @@ namespace Veltabex.Wpf.Controls
             StopTracking();
             if (_listBox != null)
             {
+                _listBox.PreviewMouseLeftButtonDown -= _listBox_LeftMouseDown;
+                _listBox.PreviewMouseMove -= _listBox_MouseMove;
                 _listBox = null;
             }
         }
