@@ -120,7 +120,11 @@ namespace Veltabex.Wpf.Controls
             MainWindow = null;
             base.OnClosing(e);
 
-            if (Module != null)
+            if (e.Cancel)
+            {   // the window stays open, so it follows the main window again as in the constructor
+                MainWindow = Layout.ParentWindow;
+            }
+            else if (Module != null)
             {
                 Module.IsStarted = false;
             }
@@ -198,6 +202,7 @@ namespace Veltabex.Wpf.Controls
 
         protected override void OnStateChanged(EventArgs e)
         {
+            base.OnStateChanged(e);
             OnStateChanged();
         }
 
@@ -237,7 +242,7 @@ namespace Veltabex.Wpf.Controls
         {
             if (Module!=null && Module.IsStarted)
             {
-                Module.IsShown = WindowState != WindowState.Minimized;
+                Module.IsShown = IsVisible && WindowState != WindowState.Minimized;
             }
         }
 
