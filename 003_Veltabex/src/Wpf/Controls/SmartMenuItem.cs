@@ -23,8 +23,12 @@ namespace Veltabex.Wpf.Controls
         {
             base.OnVisualParentChanged(oldParent);
 
-            // Only a ContextMenu parent gets the Opened hook; each parent change subscribes again
-            // without unsubscribing.
+            // Only a ContextMenu parent gets the Opened hook; it is moved from the old parent to the
+            // new one.
+            if (_parent is ContextMenu oldCm)
+            {
+                oldCm.Opened -= OnMenuOpened;
+            }
             _parent = TreeHelper.FindVisualParentSelfOmit<ItemsControl>(this);
             if (_parent != null)
             {
@@ -43,8 +47,8 @@ namespace Veltabex.Wpf.Controls
 
         /// <summary>
         /// Collapses a separator that directly follows another visible separator, or that is the
-        /// last item, and also collapses the separator before a trailing one. A leading separator
-        /// is not hidden.
+        /// last item, and also collapses the separator before a trailing one when no visible item
+        /// lies between them. A leading separator is not hidden.
         /// </summary>
         public void HideOddSeparators()
         {
@@ -80,6 +84,7 @@ namespace Veltabex.Wpf.Controls
                 else if (ui == null || ui.IsVisible)
                 {
                     hasFirst = false;
+                    sep = null;
                 }
             }
         }
