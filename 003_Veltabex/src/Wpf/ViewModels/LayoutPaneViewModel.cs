@@ -52,8 +52,8 @@ namespace Veltabex.Wpf.ViewModels
 		private void Modules_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
 		{
 		// Removing the selected module moves the selection to the first remaining one, or null
-		// when the list is empty.
-		if (e.OldItems != null && e.OldItems.Contains(CurrentModule))
+		// when the list is empty; a Reset (Clear) carries no old items.
+		if ((e.OldItems != null && e.OldItems.Contains(CurrentModule)) || e.Action == NotifyCollectionChangedAction.Reset)
 			CurrentModule = Modules.FirstOrDefault();
 
 		// Tabs are shown only when there is more than one module.
