@@ -292,7 +292,7 @@ namespace Veltabex.Wpf.Controls
             }
 
             // Releasing capture may raise OnLostMouseCapture, which calls StopDocking again; by
-            // then _dockedWnd is null, so DoDocking returns at once.
+            // then the target is reset and _dockedWnd is null, so it docks nothing.
             ReleaseMouseCapture();
 
             // Clearing the container lets the next DockNavWindow.Create place and show the window
