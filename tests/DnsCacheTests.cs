@@ -85,7 +85,7 @@ namespace Tests
         }
 
         [Fact]
-        public void NameTheServerDoesNotKnowIsSkippedAndLaterNamesAreAdded()
+        public void NamesThatFailAreSkippedAndLaterNamesAreAdded()
         {
             var cache = new DnsCache();
             var added = new List<string>();
@@ -99,12 +99,29 @@ namespace Tests
                 done.Set();
             };
 
-            StartAndMonitor(cache, "unknown.test", "alpha.test");
+            // The server does not know the first name; the second (leading dot) is no legal name.
+            StartAndMonitor(cache, "unknown.test", ".beta.test", "alpha.test");
             var raised = done.Wait(10000);
             cache.Stop();
 
             Assert.True(raised);
             Assert.Equal(new[] { "alpha.test -> 10.20.30.1" }, added);
+        }
+
+        [Fact]
+        public void StopEndsTheThreadWhenTheResolverFailedToBuild()
+        {
+            var cache = new DnsCache();
+            // As the constructor leaves it when building the resolver throws.
+            typeof(DnsCache).GetField("_resolver", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(cache, null);
+            var exit = (ManualResetEvent)typeof(DnsCache).GetField("_exitEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cache);
+            cache.Start();
+            var thread = (Thread)typeof(DnsCache).GetField("_thread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cache);
+
+            try { cache.Stop(); }
+            finally { exit.Set(); } // so a failed Stop leaves no thread behind
+
+            Assert.False(thread.IsAlive);
         }
     }
 }

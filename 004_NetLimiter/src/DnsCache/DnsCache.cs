@@ -96,8 +96,8 @@ namespace NetLimiter.DnsCache
         public void Stop()
         {
             _logger.LogInformation("Stopping dns cache...");
-            // Assumes a resolver exists; if it failed to build, this line throws.
-            var task = _resolver.StopAsync();
+            // A resolver that failed to build has nothing to stop.
+            var task = _resolver?.StopAsync() ?? Task.CompletedTask;
             task.ConfigureAwait(false);
             task.Wait();
 
@@ -157,7 +157,7 @@ namespace NetLimiter.DnsCache
                     }
 
                     var records = _dns.GetRecords();
-                    var extra = _resolver.GetAndClearRecords();
+                    var extra = _resolver?.GetAndClearRecords() ?? new List<DnsCacheRecord>();
 
                     foreach (var r in records.Concat(extra))
                     {
@@ -231,7 +231,12 @@ namespace NetLimiter.DnsCache
                         if (!_items.Values.Any(x => x.Name.Equals(dns, StringComparison.InvariantCultureIgnoreCase))) 
                         {
                             _logger.LogDebug("Resolve monitored dns: {dns}", dns);
-                            Dns.GetHostEntry(dns);
+                            // A name that fails skips only itself; later names are still looked up.
+                            try
+                            {
+                                Dns.GetHostEntry(dns);
+                            }
+                            catch { }
                         }
                     }
 

@@ -224,14 +224,15 @@ namespace NetLimiter.DnsCache
 
             public async Task Resolve(IEnumerable<string> domains, CancellationToken token, Action<NLInterop.DnsCacheRecord> callback)
             {
-                try
+                foreach (var domain in domains)
                 {
-                    foreach (var domain in domains)
+                    try
                     {
                         var result = await _client.QueryAsync(domain, QueryType.A, QueryClass.IN, token);
                         if (result.HasError)
                         {
-                            // A failing domain skips only itself; later domains are still asked.
+                            // A failing domain, by error answer or by exception, skips only
+                            // itself; later domains are still asked.
                             continue;
                         }
 
@@ -249,8 +250,8 @@ namespace NetLimiter.DnsCache
                             }
                         }
                     }
+                    catch { }
                 }
-                catch { }
             }
         }
     }
