@@ -121,6 +121,44 @@ public class RuleSchedulerTests
     }
 
     [Fact]
+    public void QuotaIntervalsStartAtTheLatestOfSeveralResets()
+    {
+        var rule = NewRule(Cond(RuleConditionAction.Reset, Day.AddDays(-20), TimeConditionRepeat.Daily),
+            Cond(RuleConditionAction.Reset, Day.AddDays(-5)));
+
+        var span = Assert.Single(RuleSchedulerItem.GetQuotaIntervals(rule, Day.AddHours(10)));
+
+        Assert.Equal(Day, span.StartTime);
+    }
+
+    [Fact]
+    public void QuotaIntervalsOfAnEarlierDayLeaveTheRuleAsItIs()
+    {
+        var since = Day.AddDays(-20);
+        var rule = NewRule(Cond(RuleConditionAction.Reset, since, TimeConditionRepeat.Daily),
+            Cond(RuleConditionAction.Start, since.AddHours(8), TimeConditionRepeat.Daily),
+            Cond(RuleConditionAction.Stop, since.AddHours(16), TimeConditionRepeat.Daily));
+        var item = new RuleSchedulerItem(rule);
+        item.Update(null, Day.AddHours(20));
+
+        RuleSchedulerItem.GetQuotaIntervals(rule, Day.AddDays(-2).AddHours(10)).ToList();
+
+        Assert.False(rule.IsActive);
+        item.Update(null, Day.AddHours(20));
+        Assert.False(item.Flags.HasFlag(RuleSchedulerUpdateFlags.Reset));
+    }
+
+    [Fact]
+    public void PassedDeleteConditionLeavesAnUpdatedRuleInactive()
+    {
+        var rule = NewRule(Cond(RuleConditionAction.Delete, Day));
+
+        new RuleSchedulerItem(rule).Update(null, Day.AddHours(1));
+
+        Assert.False(rule.IsActive);
+    }
+
+    [Fact]
     public void AddingARuleTwiceThrows()
     {
         var scheduler = new RuleScheduler();

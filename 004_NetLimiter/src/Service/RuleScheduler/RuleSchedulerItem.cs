@@ -48,7 +48,8 @@ namespace NetLimiter.Service.RuleScheduler
 
         /// <summary>
         /// Flags are rebuilt on every call. tmNow lets callers evaluate the rule at any instant.
-        /// includeLastReset treats a due reset as new even if it already ran.
+        /// includeLastReset treats a due reset as new even if it already ran, and leaves the rule's
+        /// LastExecuted and IsActive as they are, as it only evaluates the rule.
         /// </summary>
         public void Update(Rule rule = null, DateTime? tmNow = null, bool includeLastReset = false)
         {
@@ -101,14 +102,16 @@ namespace NetLimiter.Service.RuleScheduler
                     {
                         // A reset fires once per occurrence: only when LastExecuted is earlier
                         // than the latest trigger time. Recording it sets SaveRequired so the rule
-                        // gets persisted.
+                        // gets persisted. PrevReset is the latest of the resets that fire.
                         if (includeLastReset || item.Condition.LastExecuted < item.PrevTime)
                         {
-                            item.Condition.LastExecuted = tmNow.Value;
+                            if (!includeLastReset)
+                                item.Condition.LastExecuted = tmNow.Value;
                             Flags |= RuleSchedulerUpdateFlags.SaveRequired;
 
                             Flags |= RuleSchedulerUpdateFlags.Reset;
-                            PrevReset = item;
+                            if (PrevReset == null || PrevReset.PrevTime < item.PrevTime)
+                                PrevReset = item;
                         }
                     }
                 }
@@ -144,8 +147,9 @@ namespace NetLimiter.Service.RuleScheduler
                 IsStarted = PrevStartStop.Condition.Action == RuleConditionAction.Start;
 
 
-            // update rule state
-            _rule.IsActive = this.IsStarted && _rule.IsEnabled;
+            // update rule state; a rule removed by its delete condition stays inactive
+            if (!includeLastReset)
+                _rule.IsActive = this.IsStarted && _rule.IsEnabled && !Flags.HasFlag(RuleSchedulerUpdateFlags.Removed);
 
 
             //update action, to notify AppWebApi / dbEntities
