@@ -62,6 +62,14 @@ public class FilterTests
     }
 
     [Fact]
+    public void AppIdsDifferingOnlyInCaseAreOneKey()
+    {
+        var ids = new System.Collections.Generic.HashSet<AppId> { new AppId(@"C:\Apps\app.exe"), new AppId(@"c:\apps\APP.EXE") };
+
+        Assert.Single(ids);
+    }
+
+    [Fact]
     public void WildAppIdMatchesIgnoringCase()
     {
         var wild = new AppId(@"C:\Apps\*\app.exe");

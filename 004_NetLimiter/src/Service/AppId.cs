@@ -79,17 +79,16 @@ namespace NetLimiter.Service
         }
 
         /// <summary>
-        /// Reference equality only, while GetHashCode uses value text, so equal values do not
-        /// compare equal here.
+        /// Value equality as in the typed Equals; GetHashCode ignores case as it does.
         /// </summary>
         public override bool Equals(object obj)
         {
-            return base.Equals(obj);
+            return Equals(obj as AppId);
         }
 
         public override int GetHashCode()
         {
-            return ToString().GetHashCode();
+            return StringComparer.CurrentCultureIgnoreCase.GetHashCode(ToString());
         }
     }
 }

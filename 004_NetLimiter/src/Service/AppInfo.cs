@@ -81,10 +81,10 @@ namespace NetLimiter.Service
         {
             try
             {
-                // Compares local creation time with the UTC-or-later value from UpdateInfo, so the
-                // two can differ with no file change.
-                var creationTime = File.GetCreationTime(AppId.Path);
-                return SysCreated != creationTime;
+                // Compares the same UTC later-of-creation-and-write value that UpdateInfo stores.
+                var creationTime = File.GetCreationTimeUtc(AppId.Path);
+                var writeTime = File.GetLastWriteTimeUtc(AppId.Path);
+                return SysCreated != (creationTime < writeTime ? writeTime : creationTime);
             }
             catch
             {
