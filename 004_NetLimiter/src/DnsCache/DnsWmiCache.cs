@@ -111,7 +111,7 @@ namespace NetLimiter.DnsCache
             while (waitHandles[WaitHandle.WaitAny(waitHandles)] != _exitEvent)
             {
                 // Every known entry starts as ToDelete; those the scan sees again are set back to
-                // Active, and the rest are dropped below.
+                // Active, and the rest are dropped below unless the scan failed.
                 foreach (var item in _items.Values)
                 {
                     item.Value.State = DnsItemState.ToDelete;
@@ -188,6 +188,9 @@ namespace NetLimiter.DnsCache
                 {
                     _logger.LogDebug("Failed to get dns entries: {message}, type={type}", ex.Message, ex.GetType().Name);
                     CreateSearcher();
+                    // A failed scan drops no entry: those it did not reach stay.
+                    foreach (var item in _items.Values.Where(x => x.Value.State == DnsItemState.ToDelete))
+                        item.Value.State = DnsItemState.Active;
                 }
 
                 foreach(var item in _items.Values.Where(x=>x.Value.State == DnsItemState.ToDelete))
@@ -210,16 +213,15 @@ namespace NetLimiter.DnsCache
                 // before it gets the new one.
                 if (_deletedItems.Any())
                 {
-                    // The same args object and list are reused and cleared after the call, so
-                    // listeners must copy anything they keep.
-                    _eventArgs.Items = _deletedItems;
+                    // The same args object is reused, so listeners must copy anything they keep.
+                    _eventArgs.Items = _deletedItems.ToList();
                     DnsItemsRemoved?.Invoke(this, _eventArgs);
                     _deletedItems.Clear();
                 }
 
                 if (_addedItems.Any())
                 {
-                    _eventArgs.Items = _addedItems;
+                    _eventArgs.Items = _addedItems.ToList();
                     DnsItemsAdded?.Invoke(this, _eventArgs);
                     _addedItems.Clear();
                 }

@@ -35,27 +35,25 @@ namespace NetLimiter.Service
             // described as a service.
             if (!appId.IsSidEmpty && appId.Sid.IsServiceSid)
             {
-                var svcInfo = new SvcAppInfo();
+                var svcInfo = new SvcAppInfo(appId);
                 InitSvcAppInfo(svcInfo, appId);
                 return svcInfo;
             }
 
             if (!appId.IsSidEmpty && appId.Sid.IsStoreAppSid)
             {
-                var storeAppInfo = new StoreAppInfo();
+                var storeAppInfo = new StoreAppInfo(appId);
                 InitStoreAppInfo(storeAppInfo, appId);
                 return storeAppInfo;
             }
 
-            var regular = new AppInfo();
+            var regular = new AppInfo(appId);
             InitAppInfo(regular, appId);
             return regular;
         }
 
         private void InitAppInfo(AppInfo info, AppId appId)
         {
-            // A fresh AppId is stored rather than the caller's instance.
-            info.AppId = new AppId(appId.Path, appId.Sid);
             // A missing file still yields an AppInfo with only AppId set.
             if(!File.Exists(appId.Path))
                 return;

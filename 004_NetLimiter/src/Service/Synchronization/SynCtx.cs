@@ -42,6 +42,7 @@ namespace NetLimiter.Service.Synchronization
       // Blocks until the worker sets the event in its finally block, so this returns even if the
       // callback threw.
       i.Event.WaitOne();
+      i.Event.Dispose();
 
       if (i.Exception == null)
       {
