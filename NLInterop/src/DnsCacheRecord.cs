@@ -1,4 +1,3 @@
-using System;
 using System.Runtime.InteropServices;
 
 namespace NLInterop
@@ -24,10 +23,7 @@ namespace NLInterop
         public override string ToString()
         {
             // A null name or address is joined as empty text, giving e.g. " -> ".
-            var value = _name + " -> " + _addr;
-            GC.KeepAlive(this);
-
-            return value;
+            return _name + " -> " + _addr;
         }
     }
 }
