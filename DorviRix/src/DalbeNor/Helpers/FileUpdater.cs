@@ -14,7 +14,7 @@ namespace DalbeNor.Helpers {
     }
     public class FileUpdater {
         readonly string localPath = ".";
-        readonly string remoterPath = ".";
+        readonly string remotePath = ".";
         readonly string verName = "Ip2LocVersion.xml";
         private Task asyncTask;
         private Exception lastError;
@@ -28,7 +28,7 @@ namespace DalbeNor.Helpers {
 
         public  FileUpdater(string lPath, string rPath) {
             localPath = lPath;
-            remoterPath = rPath;
+            remotePath = rPath;
         }
 
         public void Init(DorviRix.Ip2LocVersions vers){
@@ -58,12 +58,12 @@ namespace DalbeNor.Helpers {
         }
 
         public static DorviRix.Ip2LocVersions LoadVersions(string lPath, string rPath) {
-            var rPath2 = System.IO.Path.GetTempPath() + "\\tmpfile.xml";
+            var tempFile = System.IO.Path.GetTempPath() + "\\tmpfile.xml";
             using (System.Net.WebClient wc = new WebClientEx()) {
                 DorviRix.Ip2LocVersion rem = null;
                 DorviRix.Ip2LocVersion loc = null;
-                wc.DownloadFile(rPath, rPath2);
-                rem = LoadVersionFromDisk(rPath2);
+                wc.DownloadFile(rPath, tempFile);
+                rem = LoadVersionFromDisk(tempFile);
                 loc = LoadVersionFromDisk(lPath);
                 return new DorviRix.Ip2LocVersions { Local = loc, Remote = rem };
             }
@@ -114,9 +114,9 @@ namespace DalbeNor.Helpers {
         public bool FilesUpdated { get => filesUpdated;  }
 
         public string PackageName => Versions != null && Versions.Remote != null ? Versions.Remote.PackageFileName : "NotDefinedFileName";
-        public string RemotePathFile => remoterPath + "/" + PackageName;
+        public string RemotePathFile => remotePath + "/" + PackageName;
 
-        public string RemotePathVersion => remoterPath + "/" + verName;
+        public string RemotePathVersion => remotePath + "/" + verName;
 
         public string TempPathFile => Path.GetTempPath() + "\\" + PackageName;
 
