@@ -115,10 +115,10 @@ namespace Ip2LocationOLD {
             try {
                 using (CsvReader reader = new CsvReader(blocksPath)) {
                     List<IpRange2Location> _ipRng2Loc = new List<IpRange2Location>();
-                    UInt64 frometer = 0;
+                    UInt64 recordCount = 0;
 
                     while (reader.ReadNextRecord()) {
-                        if (frometer++ < 2) {
+                        if (recordCount++ < 2) {
                             continue;
                         }
                         IpRange2Location rng = new IpRange2Location();
@@ -132,10 +132,10 @@ namespace Ip2LocationOLD {
 
                 using (CsvReader reader = new CsvReader(locationPath)) {
                     List<IpLocationData> _ipLocData = new List<IpLocationData>();
-                    UInt64 frometer = 0;
+                    UInt64 recordCount = 0;
 
                     while (reader.ReadNextRecord()) {
-                        if (frometer++ < 2) {
+                        if (recordCount++ < 2) {
                             continue;
                         }
                         IpLocationData loc = new IpLocationData();
