@@ -306,13 +306,13 @@ namespace DorviRix
                     // A zero-length array is left null, matching how LengthWrap writes null.
                     if (len > 0)
                     {
-                        byte[] test = new byte[len];
+                        byte[] arr = new byte[len];
                         for (int j = 0; j < len; j++)
                         {
-                            test[j] = ba[i + j];
+                            arr[j] = ba[i + j];
                         }
 
-                        objTmp = test;
+                        objTmp = arr;
                         i += len;
                     }
                 }
