@@ -72,7 +72,7 @@ namespace DorviRix
 
         public OrderedDBPointer(uint maxReadChunkSize = 0)
         {
-            this.PreferredChunkSize = (uint)(maxReadChunkSize > 0 ? maxReadChunkSize : 1024);
+            this.PreferredChunkSize = maxReadChunkSize > 0 ? maxReadChunkSize : OrderedDBBase.DefaultChunkSize;
         }
 
 

@@ -80,7 +80,7 @@ namespace DorviRix.Tester
             db1.Header.SetCustomValue("TestVal-2", (ulong)56478);
             db1.Save(VariableItemSizeClass.GenerateTestSet(s), true);
 
-            var db2 = OrderedDB<StaticItemSizeClass, int>.Open(path, filename, true, (uint)1024);
+            var db2 = OrderedDB<StaticItemSizeClass, int>.Open(path, filename, true, OrderedDBBase.DefaultChunkSize);
             ulong v1 = 0, v2 = 0;
             db2.Header.GetCustomValue("TestVal-1", out v1);
             db2.Header.GetCustomValue("TestVal-2", out v2);
