@@ -70,8 +70,8 @@ namespace NetLimiter.Service
 
 		public FFPathEqual(String path)
 		{
-			// The string is converted through AppPathFilterValue's explicit cast operator.
-			this.Values.Add((AppPathFilterValue)path);
+			// The string is converted through AppPathFilterValue's implicit conversion operator.
+			this.Values.Add(path);
 		}
 	}
 
@@ -85,7 +85,7 @@ namespace NetLimiter.Service
 
 		public FFPathContains(String path)
 		{
-			this.Values.Add((AppPathFilterValue)path);
+			this.Values.Add(path);
 		}
 	}
 
@@ -281,8 +281,8 @@ namespace NetLimiter.Service
 
 		public FFTagEqual(String tag)
 		{
-			// Converted through AppTagFilterValue's explicit cast operator.
-			this.Values.Add((AppTagFilterValue)tag);
+			// Converted through AppTagFilterValue's implicit conversion operator.
+			this.Values.Add(tag);
 		}
 	}
 
@@ -296,8 +296,8 @@ namespace NetLimiter.Service
 
 		public FFDomainNameEqual(String domainName)
 		{
-			// Converted through DomainNameFilterValue's explicit cast operator.
-			this.Values.Add((DomainNameFilterValue)domainName);
+			// Converted through DomainNameFilterValue's implicit conversion operator.
+			this.Values.Add(domainName);
 		}
 	}
 }

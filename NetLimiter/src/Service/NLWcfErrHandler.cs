@@ -40,11 +40,11 @@ namespace NetLimiter.Service
         {
             // The contract is built from the whole exception, and the exception message becomes
             // the fault reason text.
-            Exception newExc = new System.ServiceModel.FaultException<NLFaultContract>(new NLFaultContract(error), error.Message);
-            MessageFault contract = ((FaultException)newExc).CreateMessageFault();
+            var newExc = new System.ServiceModel.FaultException<NLFaultContract>(new NLFaultContract(error), error.Message);
+            MessageFault contract = newExc.CreateMessageFault();
             // The action is taken from the FaultException, so clients catching
             // FaultException<NLFaultContract> receive it as a typed fault.
-            fault = System.ServiceModel.Channels.Message.CreateMessage(version, contract, ((FaultException)newExc).Action);
+            fault = System.ServiceModel.Channels.Message.CreateMessage(version, contract, newExc.Action);
         }
         #endregion
 
