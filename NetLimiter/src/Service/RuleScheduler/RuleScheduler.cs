@@ -224,8 +224,7 @@ namespace NetLimiter.Service.RuleScheduler
             {
                 // Example: NextTime ten seconds ahead gives about 10000 ms. Times already past
                 // give a negative value, which is raised to 1 ms.
-                var intSpan = (_nextItem.Next.NextTime - DateTime.UtcNow);
-                var interval = intSpan.TotalMilliseconds;
+                var interval = (_nextItem.Next.NextTime - DateTime.UtcNow).TotalMilliseconds;
 
                 // Timer.Interval rejects values above Int32.MaxValue, about 24.8 days. Later times
                 // are re-checked when this interval runs out.

@@ -20,8 +20,7 @@ namespace NetLimiter.Service.Synchronization
 
     public override void Post(SendOrPostCallback d, object state)
     {
-      var i = new SynCtxItem(d, state);
-      _items.Add(i);
+      _items.Add(new SynCtxItem(d, state));
     }
 
     public override void Send(SendOrPostCallback d, object state)
