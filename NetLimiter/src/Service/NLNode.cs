@@ -73,7 +73,7 @@ namespace NetLimiter.Service
         // SvcTickTime is in 100 ns ticks, so dividing by 10,000,000 gives seconds; for example
         // 123,450,000,000 ticks is 12,345 s, which minus a last update of 12,340 gives a delta of
         // 5.
-        var timeDelta = (int)(ldr.SvcTickTime / 10000000L) - _updTickTime[dir];
+        var timeDelta = (int)(ldr.SvcTickTime / TimeSpan.TicksPerSecond) - _updTickTime[dir];
 
         // The flag check keeps the change event from firing again on every poll while the
         // direction stays idle.

@@ -12,7 +12,7 @@ namespace NetLimiter.Service.AppList
         /// </summary>
         public LiteManifestReader(string packagePath)
         {
-            var xmlPath = Path.Combine(packagePath, "AppxManifest.xml");
+            var xmlPath = Path.Combine(packagePath, StorePackageManifest.ManifestFileName);
             if (!File.Exists(xmlPath))
                 return;
 
