@@ -33,8 +33,8 @@ namespace NetLimiter.Service.Security
 
             // A null result means the user has no row, or the row neither allows nor denies this
             // right; the groups still decide.
-            var starAccess = CheckAccess(ident.User, right);
-            if (starAccess == false)
+            var access = CheckAccess(ident.User, right);
+            if (access == false)
             {
                 ThrowDeny(right);
             }
@@ -44,17 +44,17 @@ namespace NetLimiter.Service.Security
             foreach (IdentityReference identRef in ident.Groups)
             {
                 var sid = (SecurityIdentifier)identRef.Translate(typeof(SecurityIdentifier));
-                var groupStarAccess = CheckAccess(sid, right);
+                var groupAccess = CheckAccess(sid, right);
 
 
 
-                if (groupStarAccess == false)
+                if (groupAccess == false)
                     ThrowDeny(right);
-                else if (groupStarAccess == true)
-                    starAccess = true;
+                else if (groupAccess == true)
+                    access = true;
             }
 
-            if (starAccess != true)
+            if (access != true)
                 ThrowDeny(right);
         }
 
