@@ -51,7 +51,7 @@ namespace Veltabex.Wpf.Controls
         /// </summary>
         private List<DockNavRect> _rects = new List<DockNavRect>();
         private DockNavRect _currentRect;
-        private FrameworkElement[] _navBtn = new FrameworkElement[9];
+        private FrameworkElement[] _navBtn = new FrameworkElement[IxNavBtnMax];
         /// <summary>
         /// -1 means no drop target is active; StopDocking only docks when this is 0 or more.
         /// </summary>
@@ -153,15 +153,15 @@ namespace Veltabex.Wpf.Controls
             _partRect = Template.FindName("PART_Rect", this) as FrameworkElement;
 
             // get navigation button elements
-            _navBtn[0] = Template.FindName("PART_RootL", this) as FrameworkElement;
-            _navBtn[1] = Template.FindName("PART_RootT", this) as FrameworkElement;
-            _navBtn[2] = Template.FindName("PART_RootR", this) as FrameworkElement;
-            _navBtn[3] = Template.FindName("PART_RootB", this) as FrameworkElement;
-            _navBtn[4] = Template.FindName("PART_CrossL", this) as FrameworkElement;
-            _navBtn[5] = Template.FindName("PART_CrossT", this) as FrameworkElement;
-            _navBtn[6] = Template.FindName("PART_CrossR", this) as FrameworkElement;
-            _navBtn[7] = Template.FindName("PART_CrossB", this) as FrameworkElement;
-            _navBtn[8] = Template.FindName("PART_CrossM", this) as FrameworkElement;
+            _navBtn[IxNavBtnRootL] = Template.FindName("PART_RootL", this) as FrameworkElement;
+            _navBtn[IxNavBtnRootT] = Template.FindName("PART_RootT", this) as FrameworkElement;
+            _navBtn[IxNavBtnRootR] = Template.FindName("PART_RootR", this) as FrameworkElement;
+            _navBtn[IxNavBtnRootB] = Template.FindName("PART_RootB", this) as FrameworkElement;
+            _navBtn[IxNavBtnCrossL] = Template.FindName("PART_CrossL", this) as FrameworkElement;
+            _navBtn[IxNavBtnCrossT] = Template.FindName("PART_CrossT", this) as FrameworkElement;
+            _navBtn[IxNavBtnCrossR] = Template.FindName("PART_CrossR", this) as FrameworkElement;
+            _navBtn[IxNavBtnCrossB] = Template.FindName("PART_CrossB", this) as FrameworkElement;
+            _navBtn[IxNavBtnCrossM] = Template.FindName("PART_CrossM", this) as FrameworkElement;
         }
 
         /// <summary>
@@ -187,39 +187,39 @@ namespace Veltabex.Wpf.Controls
             {   // docking into empty area
                 Layout.Content = dockedPane;
             }
-            else if (navBtnIx == 0)
+            else if (navBtnIx == IxNavBtnRootL)
             {
                 Layout.Split(Controls.LayoutSplitOrientation.Vertical, 0, dockedPane);
             }
-            else if (navBtnIx == 1)
+            else if (navBtnIx == IxNavBtnRootT)
             {
                 Layout.Split(Controls.LayoutSplitOrientation.Horizontal, 0, dockedPane);
             }
-            else if (navBtnIx == 2)
+            else if (navBtnIx == IxNavBtnRootR)
             {
                 Layout.Split(Controls.LayoutSplitOrientation.Vertical, 1, dockedPane);
             }
-            else if (navBtnIx == 3)
+            else if (navBtnIx == IxNavBtnRootB)
             {
                 Layout.Split(Controls.LayoutSplitOrientation.Horizontal, 1, dockedPane);
             }
-            else if (navBtnIx == 4)
+            else if (navBtnIx == IxNavBtnCrossL)
             {
                 _currentRect.Pane.Split(Controls.LayoutSplitOrientation.Vertical, 0, dockedPane);
             }
-            else if (navBtnIx == 5)
+            else if (navBtnIx == IxNavBtnCrossT)
             {
                 _currentRect.Pane.Split(Controls.LayoutSplitOrientation.Horizontal, 0, dockedPane);
             }
-            else if (navBtnIx == 6)
+            else if (navBtnIx == IxNavBtnCrossR)
             {
                 _currentRect.Pane.Split(Controls.LayoutSplitOrientation.Vertical, 1, dockedPane);
             }
-            else if (navBtnIx == 7)
+            else if (navBtnIx == IxNavBtnCrossB)
             {
                 _currentRect.Pane.Split(Controls.LayoutSplitOrientation.Horizontal, 1, dockedPane);
             }
-            else if (navBtnIx == 8)
+            else if (navBtnIx == IxNavBtnCrossM)
             {   // merge pane, move modules into _currentRect.Pane
                 // Modules are copied one by one and the source cleared afterwards, so the
                 // enumeration is never modified while it runs. If either list is null nothing is
@@ -259,7 +259,7 @@ namespace Veltabex.Wpf.Controls
             {
                 LayoutPane pane = item as LayoutPane;
 
-                var pt = pane.TransformToAncestor((Layout)).Transform(new Point());
+                var pt = pane.TransformToAncestor(Layout).Transform(new Point());
                 _rects.Add(new DockNavRect(pane, new Rect(pt, new Size(pane.ActualWidth, pane.ActualHeight))));
             }
         }
