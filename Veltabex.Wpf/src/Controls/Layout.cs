@@ -95,7 +95,6 @@ namespace Veltabex.Wpf.Controls
 
         void OnContentChanged(System.Windows.DependencyPropertyChangedEventArgs e)
         {
-            var el = this.Content as System.Windows.FrameworkElement;
             // New content learns its layout at once, before it joins the visual tree.
             this.Content?.Init(this);
         }
@@ -152,13 +151,12 @@ namespace Veltabex.Wpf.Controls
 
         public LayoutWindow CreateWindow(object module = null)
         {
-            var wnd = Window.GetWindow(this);
             var newWnd = new LayoutWindow(this, module)
             {
                 WindowStartupLocation = WindowStartupLocation.CenterScreen
             };
             // The owner comes from the new window's MainWindow rather than the window that hosts
-            // this layout; the result of GetWindow above is not used.
+            // this layout.
             newWnd.Owner = newWnd.MainWindow;
             return newWnd;
         }
@@ -212,11 +210,11 @@ namespace Veltabex.Wpf.Controls
             {
                 splitItem.First = itemToAdd;
                 // When the layout was empty, this side of the split is null.
-                splitItem.Second = (LayoutItem)content;
+                splitItem.Second = content;
             }
             else
             {
-                splitItem.First = (LayoutItem)content;
+                splitItem.First = content;
                 splitItem.Second = itemToAdd;
             }
 
