@@ -352,7 +352,7 @@ namespace Veltabex.Wpf.Controls
             {
                 end = _fromPt.X;
                 // The From value set here is overwritten in both branches below.
-                aniamtion.From = hide ? (double?)_fromPt.X : offset.X;
+                aniamtion.From = hide ? _fromPt.X : offset.X;
                 property = TranslateTransform.XProperty;
             }
             // on Y ?

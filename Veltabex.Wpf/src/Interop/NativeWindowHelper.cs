@@ -56,7 +56,7 @@ namespace Veltabex.Wpf.Interop
 			// val is passed by reference, and the last argument is its size in bytes, which is 4
 			// for an int.
 			int val = 2;
-			int ret = WinImports.DwmSetWindowAttribute(Handle, 2, ref val, 4);
+			WinImports.DwmSetWindowAttribute(Handle, 2, ref val, 4);
 
 			// A margin of -1 on every side extends the frame across the whole client area.
 			var m = new Margins
@@ -125,7 +125,7 @@ namespace Veltabex.Wpf.Interop
 		[System.Security.SecurityCritical]
 		public bool ModifyStyle(WS removeStyle, WS addStyle)
 		{
-			Int64 style = ((IntPtr)WinImports.GetWindowLongPtr(this.Handle, GWL.STYLE)).ToInt64();
+			Int64 style = WinImports.GetWindowLongPtr(this.Handle, GWL.STYLE).ToInt64();
 			// Clears the removeStyle bits, then sets the addStyle bits, so a bit in both ends up
 			// set. For example, style 0b1100 with remove 0b0100 and add 0b0001 gives 0b1001.
 			Int64 newStyle = (style & (~((UInt32)removeStyle))) | ((UInt32)addStyle);
