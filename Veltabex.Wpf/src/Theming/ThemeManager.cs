@@ -62,7 +62,6 @@ namespace Veltabex.Wpf.Theming
 
 		if (Accent == null)
 			{
-			var accentName = Styles["AccentName"];
 			var altAccentName1 = Styles["AltAccent1"] as string;
 			var altAccentName2 = Styles["AltAccent2"] as string;
 			// Always starts from the system default accent; the stored AccentName value is not
