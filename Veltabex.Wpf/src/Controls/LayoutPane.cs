@@ -31,7 +31,7 @@ namespace Veltabex.Wpf.Controls
         /// Grab point relative to the title bar (or the tab, for tab drags); handed to the floating
         /// window so it stays under the cursor.
         /// </summary>
-        private Point _ptTitleBarScreen;
+        private Point _ptGrab;
         /// <summary>
         /// True only between a title-bar mouse down and either losing capture or starting a
         /// tear-off; plain clicks elsewhere on the pane never start a drag.
@@ -105,7 +105,7 @@ namespace Veltabex.Wpf.Controls
         {
             // Read before Detach, because afterwards the pane is no longer in the visual tree and
             // PointToScreen would fail.
-            Point txy = PointToScreen(new Point(0, 0));
+            Point ptScreen = PointToScreen(new Point(0, 0));
 
             LayoutWindow window = Layout.CreateWindow();
             window.WindowStartupLocation = WindowStartupLocation.Manual;
@@ -148,8 +148,8 @@ namespace Veltabex.Wpf.Controls
                 _isDocking = false;
             }
 
-            window.Left = txy.X;
-            window.Top = txy.Y;
+            window.Left = ptScreen.X;
+            window.Top = ptScreen.Y;
             window.Width = ActualWidth;
             window.Height = ActualHeight;
 
@@ -412,7 +412,7 @@ namespace Veltabex.Wpf.Controls
                     {
                         // For tab drags the grab point comes from the tab dragger instead of the
                         // title bar.
-                        _ptTitleBarScreen = _tabDragger.PtMouseDown;
+                        _ptGrab = _tabDragger.PtMouseDown;
                         UndockAndDrag();
                     };
                     Tabs = tabs;
@@ -453,7 +453,7 @@ namespace Veltabex.Wpf.Controls
             // Capture is released here so the new window can take it in StartDocking.
             ReleaseMouseCapture();
             LayoutWindow window = Undock();
-            window.StartDocking(_ptTitleBarScreen);
+            window.StartDocking(_ptGrab);
         }
 
         protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
@@ -466,7 +466,7 @@ namespace Veltabex.Wpf.Controls
         {
             _isDragCapture = true;
             _ptCapture = NativeWindowHelper.GetCursorPos();
-            _ptTitleBarScreen = Mouse.GetPosition(TitleBar);
+            _ptGrab = Mouse.GetPosition(TitleBar);
             CaptureMouse();
         }
 
