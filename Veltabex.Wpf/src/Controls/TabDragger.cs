@@ -149,20 +149,20 @@ namespace Veltabex.Wpf.Controls
                 // do not swap back and forth.
                 if (lbi == SwapTabsItem)
                 {
-                    var sA = SwapTabsItem.ActualWidth;
-                    var tA = TrackedTabsItem.ActualWidth;
-                    if (sA > tA)
+                    var swapWidth = SwapTabsItem.ActualWidth;
+                    var trackedWidth = TrackedTabsItem.ActualWidth;
+                    if (swapWidth > trackedWidth)
                     {
                         Point ptItem = Mouse.GetPosition(SwapTabsItem);
-                        var wA = (sA - tA);
+                        var widthDiff = swapWidth - trackedWidth;
                         // drag right
-                        if (_trackedTabsItemIx < _swapTabsItemIx && ptItem.X > wA)
+                        if (_trackedTabsItemIx < _swapTabsItemIx && ptItem.X > widthDiff)
                         {
                             SwapTabsItems(ref _swapTabsItemIx, ref _trackedTabsItemIx);
                             return;
                         }
                         // drag left
-                        if (_trackedTabsItemIx > _swapTabsItemIx && ptItem.X < tA)
+                        if (_trackedTabsItemIx > _swapTabsItemIx && ptItem.X < trackedWidth)
                         {
                             SwapTabsItems(ref _swapTabsItemIx, ref _trackedTabsItemIx);
                             return;
