@@ -135,15 +135,15 @@ namespace Veltabex.Wpf.Controls
 						ScrollViewer scrollViewer = border.Child as ScrollViewer;
 
 						double scrollWidth = scrollViewer.DesiredSize.Width;
-						double border2 = scrollViewer.ActualWidth;
+						double viewerWidth = scrollViewer.ActualWidth;
 
 						// For example, a viewer 400 wide with content wanting 320 makes the auto
 						// column grow by 80. Nothing changes when the content is already as wide
 						// or wider.
-						if (scrollWidth < border2)
+						if (scrollWidth < viewerWidth)
 						{
-							border2 -= scrollWidth;
-							gridView.Columns[_autoColumnId].Width += border2;
+							viewerWidth -= scrollWidth;
+							gridView.Columns[_autoColumnId].Width += viewerWidth;
 						}
 					}
 				}
