@@ -63,10 +63,10 @@ namespace Veltabex.Wpf.Controls
 			// every item ignored, the selection stays as it was. The press is not marked handled.
 			int ix = SelectedIndex;
 
-			int cl = Items.Count;
-			for (int i = 0; i < cl; i++)
+			int count = Items.Count;
+			for (int i = 0; i < count; i++)
 			{
-				ix = (ix + 1) % cl;
+				ix = (ix + 1) % count;
 
 				var itm = Items[ix] as ComboSwitchItem;
 
