@@ -8,7 +8,7 @@ using msclr.interop;
 using NetLimiter.Service;
 using Runtime.Standard;
 
-internal partial class Module1 {
+internal partial class NativeHelpers {
     internal static unsafe void ReleaseIteratorBase(_Iterator_base0* iterator, void* unused)
     {
         return;

@@ -2,7 +2,7 @@ using System;
 using msclr.interop;
 using Standard = Runtime.Standard;
 
-internal partial class Module1
+internal partial class NativeHelpers
 {
     /// <summary>
     /// Two positions are equal only when they refer to the same node address. The stored word is

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using Standard = Runtime.Standard;
 
-internal unsafe partial class Module1
+internal unsafe partial class NativeHelpers
 {
     internal static void ResetAkuBuffer(aku* self)
     {

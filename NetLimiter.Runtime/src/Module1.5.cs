@@ -5,7 +5,7 @@ using System.Security;
 using CoreLib;
 using Runtime.Standard;
 
-internal unsafe partial class Module1
+internal unsafe partial class NativeHelpers
 {
     internal static Record8Slot060* InitNodeLink(Record8Slot060* link, Record24Slot082* node, Record16Slot128* list)
     {

@@ -1,7 +1,7 @@
 using System;
 using Runtime.Standard;
 
-internal partial class Module1
+internal partial class NativeHelpers
 {
 	/// <summary>
 	/// Bit 0 of flags decides whether the node's own memory is freed after its contents are

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using System.Security;
 using Runtime.Standard;
 
-internal unsafe partial class Module1
+internal unsafe partial class NativeHelpers
 {
 	/// <summary>
 	/// Releases a block through the C runtime's free with the Cdecl convention. Only blocks from

@@ -67,7 +67,7 @@ internal partial class StatsToolsParamsCpp : IDisposable
     }
 }
 
-internal partial class Module1
+internal partial class NativeHelpers
 {
     [PrePrepareMethod]
     [SecurityCritical]
@@ -77,13 +77,13 @@ internal partial class Module1
       // This runs at most once. It returns when retryCount is zero or when pendingCount was
       // already set by an earlier call. OnAppExit always runs, but mwr runs only when this
       // decrement brings hks to zero.
-      if (Module1.retryCount == 0 || Interlocked.Exchange(ref Module1.pendingCount, 1) != 0)
+      if (NativeHelpers.retryCount == 0 || Interlocked.Exchange(ref NativeHelpers.pendingCount, 1) != 0)
         return;
-      bool flag = Interlocked.Decrement(ref Module1.hks) == 0;
-      Module1.OnAppExit();
+      bool flag = Interlocked.Decrement(ref NativeHelpers.hks) == 0;
+      NativeHelpers.OnAppExit();
       if (!flag)
         return;
-      Module1.mwr();
+      NativeHelpers.mwr();
     }
 
     [SecurityCritical]
@@ -93,33 +93,33 @@ internal partial class Module1
     {
       try
       {
-        bool flag = Interlocked.Decrement(ref Module1.hks) == 0;
-        Module1.OnAppExit();
+        bool flag = Interlocked.Decrement(ref NativeHelpers.hks) == 0;
+        NativeHelpers.OnAppExit();
         if (!flag)
           return;
-        Module1.mwr();
+        NativeHelpers.mwr();
       }
       catch (Exception ex)
       {
         // A failure during cleanup is reported together with the original load exception, so
         // neither is lost.
-        Module1.ThrowNestedModuleLoadException(innerException, ex);
+        NativeHelpers.ThrowNestedModuleLoadException(innerException, ex);
       }
       catch
       {
-        Module1.ThrowNestedModuleLoadException(innerException, (Exception) null);
+        NativeHelpers.ThrowNestedModuleLoadException(innerException, (Exception) null);
       }
     }
 
     [SecurityCritical]
     internal static unsafe d.LanguageSupport* AllocateHandleSlot(d.LanguageSupport* support)
     {
-      Module1.AllocHandle((GcHandleSlot*) support);
+      NativeHelpers.AllocHandle((GcHandleSlot*) support);
       return support;
     }
 
     [SecurityCritical]
-    internal static unsafe void FreeHandleSlot(d.LanguageSupport* support) => Module1.ReleaseHandle((GcHandleSlot*) support);
+    internal static unsafe void FreeHandleSlot(d.LanguageSupport* support) => NativeHelpers.ReleaseHandle((GcHandleSlot*) support);
 
     [SecurityCritical]
     [DebuggerStepThrough]
@@ -132,7 +132,7 @@ internal partial class Module1
       {
         // The failure message is stored in the handle slot before loading, so the catch blocks can
         // read it back and report it.
-        Module1.SetHandleString((GcHandleSlot*) support, "The C++ module failed to load.\n");
+        NativeHelpers.SetHandleString((GcHandleSlot*) support, "The C++ module failed to load.\n");
         RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
@@ -142,24 +142,24 @@ internal partial class Module1
           // The increment and the flag sit in the finally of an empty try inside a constrained
           // region, so they cannot be split by a thread abort. The flag tells the catch blocks
           // whether the count must be undone.
-          Interlocked.Increment(ref Module1.hks);
+          Interlocked.Increment(ref NativeHelpers.hks);
           flag = true;
         }
-        Module1.mwo(support);
+        NativeHelpers.mwo(support);
       }
       catch (Exception ex)
       {
         // The count is rolled back only if it was actually raised. The load error is then rethrown
         // with the stored message.
         if (flag)
-          Module1.CleanupAfterFailure(support, ex);
-        Module1.ThrowModuleLoadExceptionWithInner(Module1.GetHandleString((GcHandleSlot*) support), ex);
+          NativeHelpers.CleanupAfterFailure(support, ex);
+        NativeHelpers.ThrowModuleLoadExceptionWithInner(NativeHelpers.GetHandleString((GcHandleSlot*) support), ex);
       }
       catch
       {
         if (flag)
-          Module1.CleanupAfterFailure(support, (Exception) null);
-        Module1.ThrowModuleLoadExceptionWithInner(Module1.GetHandleString((GcHandleSlot*) support), (Exception) null);
+          NativeHelpers.CleanupAfterFailure(support, (Exception) null);
+        NativeHelpers.ThrowModuleLoadExceptionWithInner(NativeHelpers.GetHandleString((GcHandleSlot*) support), (Exception) null);
       }
     }
 
@@ -214,18 +214,18 @@ internal partial class Module1
       delegate*<void*, void> destructor)
     {
       // The count is widened so the ulong overload does the work.
-      Module1.__ehvec_dtor(ptr, size, (ulong) count, destructor);
+      NativeHelpers.__ehvec_dtor(ptr, size, (ulong) count, destructor);
     }
 
     [SecurityCritical]
     [DebuggerStepThrough]
     internal static unsafe ValueType GetHandleTarget()
     {
-      if (Module1.heapHandle != null)
+      if (NativeHelpers.heapHandle != null)
       {
         // A non-null heapHandle is turned back into a GCHandle and boxed. Null is returned when
         // none is stored.
-        IntPtr handlePtr = new IntPtr(Module1.heapHandle);
+        IntPtr handlePtr = new IntPtr(NativeHelpers.heapHandle);
         return (ValueType) GCHandle.FromIntPtr(handlePtr);
       }
       return (ValueType) null;
@@ -236,14 +236,14 @@ internal partial class Module1
     internal static unsafe void ResetHandleValue(object value)
     {
       // The stored handle pointer is cleared before mxe receives the new value.
-      Module1.heapHandle = null;
-      Module1.mxe(value);
+      NativeHelpers.heapHandle = null;
+      NativeHelpers.mxe(value);
     }
 
     [SecurityCritical]
     [DebuggerStepThrough]
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool HasSyncObject() => Module1.mxf() != null;
+    internal static bool HasSyncObject() => NativeHelpers.mxf() != null;
 
     [DebuggerStepThrough]
     [SecurityCritical]
@@ -251,32 +251,32 @@ internal partial class Module1
     {
       // The sync object is reference counted. The first call creates it and zeroes the count, and
       // the increment below then makes it 1.
-      if (!Module1.HasSyncObject())
+      if (!NativeHelpers.HasSyncObject())
       {
-        Module1.ResetHandleValue(new object());
-        Module1.heapFlags = 0;
+        NativeHelpers.ResetHandleValue(new object());
+        NativeHelpers.heapFlags = 0;
       }
-      ++Module1.heapFlags;
+      ++NativeHelpers.heapFlags;
     }
 
     [SecurityCritical]
     [DebuggerStepThrough]
     internal static void ReleaseSyncObject()
     {
-      --Module1.heapFlags;
+      --NativeHelpers.heapFlags;
       // Only the release that brings the count back to zero calls mxg.
-      if (Module1.heapFlags != 0)
+      if (NativeHelpers.heapFlags != 0)
         return;
-      Module1.mxg();
+      NativeHelpers.mxg();
     }
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static void EnterLock() => Monitor.Enter(Module1.mxf());
+    internal static void EnterLock() => Monitor.Enter(NativeHelpers.mxf());
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static void ExitLock() => Monitor.Exit(Module1.mxf());
+    internal static void ExitLock() => Monitor.Exit(NativeHelpers.mxf());
 
     [SecurityCritical]
     [DebuggerStepThrough]
@@ -286,9 +286,9 @@ internal partial class Module1
       // No lock is taken when there is no sync object. Callers must pair TryExitLock only with a
       // true result here.
       bool flag = false;
-      if (Module1.HasSyncObject())
+      if (NativeHelpers.HasSyncObject())
       {
-        Module1.EnterLock();
+        NativeHelpers.EnterLock();
         flag = true;
       }
       return flag;
@@ -300,9 +300,9 @@ internal partial class Module1
     internal static bool TryExitLock()
     {
       bool flag = false;
-      if (Module1.HasSyncObject())
+      if (NativeHelpers.HasSyncObject())
       {
-        Module1.ExitLock();
+        NativeHelpers.ExitLock();
         flag = true;
       }
       return flag;
@@ -313,13 +313,13 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool InitSyncObject()
     {
-      Module1.EnsureSyncObject();
-      return Module1.HasSyncObject();
+      NativeHelpers.EnsureSyncObject();
+      return NativeHelpers.HasSyncObject();
     }
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static void ReleaseSyncRef() => Module1.ReleaseSyncObject();
+    internal static void ReleaseSyncRef() => NativeHelpers.ReleaseSyncObject();
 
     [DebuggerStepThrough]
     [SecurityCritical]
@@ -327,14 +327,14 @@ internal partial class Module1
     {
       bool flag = true;
       int num = 0;
-      if (Module1.InitSyncObject() == flag)
+      if (NativeHelpers.InitSyncObject() == flag)
       {
         // 256 bytes hold 32 eight-byte function pointers, which matches the size of 32 set below.
         // Begin equal to end marks an empty exit list, and the stored pointer is kept encoded.
         IntPtr source = Marshal.AllocHGlobal(256);
-        Module1.hmy = (delegate*<void>*) Module1.EncodePointer(source.ToPointer());
-        Module1.hnc = Module1.hmy;
-        Module1.hmz = 32UL;
+        NativeHelpers.hmy = (delegate*<void>*) NativeHelpers.EncodePointer(source.ToPointer());
+        NativeHelpers.hnc = NativeHelpers.hmy;
+        NativeHelpers.hmz = 32UL;
         num = 1;
       }
       // This returns 0 when the sync object could not be set up, leaving the list unallocated.
@@ -345,12 +345,12 @@ internal partial class Module1
     [SecurityCritical]
     internal static unsafe int _initatexit_app_domain()
     {
-      if (Module1.InitSyncObject() == true)
+      if (NativeHelpers.InitSyncObject() == true)
       {
         IntPtr source = Marshal.AllocHGlobal(256);
-        Module1.__onexitbegin_app_domain = (delegate*<void>*) Module1.EncodePointer(source.ToPointer());
-        Module1.__onexitend_app_domain = Module1.__onexitbegin_app_domain;
-        Module1.__exit_list_size_app_domain = 32UL;
+        NativeHelpers.__onexitbegin_app_domain = (delegate*<void>*) NativeHelpers.EncodePointer(source.ToPointer());
+        NativeHelpers.__onexitend_app_domain = NativeHelpers.__onexitbegin_app_domain;
+        NativeHelpers.__exit_list_size_app_domain = 32UL;
       }
       // Unlike _initatexit_m, this reports 1 even if the sync object was not set up.
       return 1;
@@ -365,7 +365,7 @@ internal partial class Module1
     {
       // The pointer value carries a metadata token, which is resolved against this module to get
       // the method's entry point.
-      RuntimeMethodHandle methodHandle = Module1.GetThisModuleHandle().ResolveMethodHandle((int) (IntPtr) (void*) methodToken);
+      RuntimeMethodHandle methodHandle = NativeHelpers.GetThisModuleHandle().ResolveMethodHandle((int) (IntPtr) (void*) methodToken);
       IntPtr functionPointer = methodHandle.GetFunctionPointer();
       return (delegate*<void*>) functionPointer.ToPointer();
     }
@@ -437,13 +437,13 @@ namespace msclr.interop
 
         private unsafe void ReleaseBuffer()
         {
-            Module1.myz((void*) this._ptr);
+            NativeHelpers.myz((void*) this._ptr);
             GC.KeepAlive((object) this);
         }
 
         private unsafe void FinalizeBuffer()
         {
-            Module1.myz((void*) this._ptr);
+            NativeHelpers.myz((void*) this._ptr);
             GC.KeepAlive((object) this);
         }
 
@@ -453,7 +453,7 @@ namespace msclr.interop
             // Both paths release the buffer through myz.
             if (disposing)
             {
-                Module1.myz((void*) this._ptr);
+                NativeHelpers.myz((void*) this._ptr);
                 GC.KeepAlive((object) this);
             }
             else
@@ -642,7 +642,7 @@ internal partial class Stats2QueryProcessor : IDisposable
       sqlite3* pdbHnd = this.m_pDbHnd;
       // A null handle means there is no open database, so nothing is closed.
       if (pdbHnd != null)
-        Module1.sqlite3_close(pdbHnd);
+        NativeHelpers.sqlite3_close(pdbHnd);
       GC.KeepAlive((object) this);
     }
 
@@ -801,13 +801,13 @@ internal partial class Stats2QueryProcessor : IDisposable
       // The native lookup tables are reset before the managed result collections are cleared; a
       // null table is skipped. The app lookup table and the app results are left as they are.
       if (ipPortLuPtr != null)
-        Module1.hub((IpLookupTable*) ipPortLuPtr);
+        NativeHelpers.hub((IpLookupTable*) ipPortLuPtr);
       PortLookupTable* userLuPtr = this.m_pUserLU;
       if (userLuPtr != null)
-        Module1.htv((LookupTable*) userLuPtr);
+        NativeHelpers.htv((LookupTable*) userLuPtr);
       PortLookupTable* portLuPtr = this.m_pPortLU;
       if (portLuPtr != null)
-        Module1.htv((LookupTable*) portLuPtr);
+        NativeHelpers.htv((LookupTable*) portLuPtr);
       this.m_results.AppIpPorts.Clear();
       this.m_results.Users.Clear();
       this.m_results.Ports.Clear();
