@@ -61,9 +61,9 @@ internal partial class StatsToolsParamsCpp : IDisposable
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
+      GC.SuppressFinalize(this);
       // This keeps the object reachable until disposal has finished.
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 }
 
@@ -107,7 +107,7 @@ internal partial class NativeHelpers
       }
       catch
       {
-        NativeHelpers.ThrowNestedModuleLoadException(innerException, (Exception) null);
+        NativeHelpers.ThrowNestedModuleLoadException(innerException, null);
       }
     }
 
@@ -158,8 +158,8 @@ internal partial class NativeHelpers
       catch
       {
         if (flag)
-          NativeHelpers.CleanupAfterFailure(support, (Exception) null);
-        NativeHelpers.ThrowModuleLoadExceptionWithInner(NativeHelpers.GetHandleString((GcHandleSlot*) support), (Exception) null);
+          NativeHelpers.CleanupAfterFailure(support, null);
+        NativeHelpers.ThrowModuleLoadExceptionWithInner(NativeHelpers.GetHandleString((GcHandleSlot*) support), null);
       }
     }
 
@@ -179,7 +179,7 @@ internal partial class NativeHelpers
     {
       IntPtr handlePtr = new IntPtr(*(long*) slot);
       GCHandle gcHandle = (GCHandle) handlePtr;
-      gcHandle.Target = (object) t;
+      gcHandle.Target = t;
       return slot;
     }
 
@@ -200,7 +200,7 @@ internal partial class NativeHelpers
     internal static unsafe GcHandleSlot* AllocHandle(GcHandleSlot* slot)
     {
       // The handle starts with a null target; SetHandleString fills it in later.
-      IntPtr handlePtr = (IntPtr) GCHandle.Alloc((object) null);
+      IntPtr handlePtr = (IntPtr) GCHandle.Alloc(null);
       *(long*) slot = (long) handlePtr.ToPointer();
       return slot;
     }
@@ -226,9 +226,9 @@ internal partial class NativeHelpers
         // A non-null heapHandle is turned back into a GCHandle and boxed. Null is returned when
         // none is stored.
         IntPtr handlePtr = new IntPtr(NativeHelpers.heapHandle);
-        return (ValueType) GCHandle.FromIntPtr(handlePtr);
+        return GCHandle.FromIntPtr(handlePtr);
       }
-      return (ValueType) null;
+      return null;
     }
 
     [SecurityCritical]
@@ -411,7 +411,7 @@ namespace msclr
     internal struct _detail_class
     {
         public static string _safe_true = _detail_class.dummy_struct.dummy_string;
-        public static string _safe_false = (string) null;
+        public static string _safe_false = null;
 
         public struct dummy_struct
         {
@@ -438,13 +438,13 @@ namespace msclr.interop
         private unsafe void ReleaseBuffer()
         {
             NativeHelpers.myz((void*) this._ptr);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
         }
 
         private unsafe void FinalizeBuffer()
         {
             NativeHelpers.myz((void*) this._ptr);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
         }
 
         [HandleProcessCorruptedStateExceptions]
@@ -454,7 +454,7 @@ namespace msclr.interop
             if (disposing)
             {
                 NativeHelpers.myz((void*) this._ptr);
-                GC.KeepAlive((object) this);
+                GC.KeepAlive(this);
             }
             else
             {
@@ -465,8 +465,8 @@ namespace msclr.interop
         public void Dispose()
         {
             this.Dispose(true);
-            GC.SuppressFinalize((object) this);
-            GC.KeepAlive((object) this);
+            GC.SuppressFinalize(this);
+            GC.KeepAlive(this);
         }
     }
 
@@ -481,7 +481,7 @@ namespace msclr.interop
             IntPtr nativeString = Marshal.StringToHGlobalUni(_from_object);
             this._ip = nativeString;
             *(long*) _to_object = (long) this._ip.ToPointer();
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
         }
 
         private void ReleaseString()
@@ -496,7 +496,7 @@ namespace msclr.interop
             // null.
             if (ip != IntPtr.Zero)
                 Marshal.FreeHGlobal(ip);
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
         }
 
         [HandleProcessCorruptedStateExceptions]
@@ -515,8 +515,8 @@ namespace msclr.interop
         public void Dispose()
         {
             this.Dispose(true);
-            GC.SuppressFinalize((object) this);
-            GC.KeepAlive((object) this);
+            GC.SuppressFinalize(this);
+            GC.KeepAlive(this);
         }
     }
 
@@ -534,7 +534,7 @@ namespace msclr.interop
                 if (disposable != null)
                     disposable.Dispose();
             }
-            GC.KeepAlive((object) this);
+            GC.KeepAlive(this);
         }
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
@@ -549,8 +549,8 @@ namespace msclr.interop
         public void Dispose()
         {
             this.Dispose(true);
-            GC.SuppressFinalize((object) this);
-            GC.KeepAlive((object) this);
+            GC.SuppressFinalize(this);
+            GC.KeepAlive(this);
         }
 
         public class ScopeMarkerOne
@@ -586,7 +586,7 @@ internal partial class StatsCnnDictKeyEqualityComparer : IEqualityComparer<Stats
     {
       // Equality is delegated to the key's own Equals.
       bool flag = k1.Equals(k2);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return flag;
     }
 }
@@ -643,7 +643,7 @@ internal partial class Stats2QueryProcessor : IDisposable
       // A null handle means there is no open database, so nothing is closed.
       if (pdbHnd != null)
         NativeHelpers.sqlite3_close(pdbHnd);
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     public unsafe CStats2Error* GetError() => this.m_pError;
@@ -659,7 +659,7 @@ internal partial class Stats2QueryProcessor : IDisposable
         return;
       // Flags are reset only when a query with a result-type list exists. Otherwise the previous
       // flags stay.
-      this.m_resultFlags = (ushort) 0;
+      this.m_resultFlags = 0;
       using (List<StatsQueryResultType>.Enumerator enumerator = query.ResultTypes.GetEnumerator())
       {
         // An empty list leaves the flags at 0.
@@ -718,40 +718,40 @@ internal partial class Stats2QueryProcessor : IDisposable
         // IsFrag picks LIKE or NOT LIKE, but the SID text is not wildcard-translated and is
         // compared as given, with quotes doubled.
         string sqlCondForSid = colName + (IsFrag ? (IsMatch ? " LIKE " : " NOT LIKE ") : (IsMatch ? "=" : "!=")) + "'" + sid.ToString().Replace("'", "''") + "'";
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
         return sqlCondForSid;
       }
-      GC.KeepAlive((object) this);
-      return (string) null;
+      GC.KeepAlive(this);
+      return null;
     }
 
     public string AddSqlCond(string ffValCond, string newCond, string oper)
     {
-      if (newCond == (string) null)
+      if (newCond == null)
       {
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
         return ffValCond;
       }
       // The first non-null condition opens a parenthesis instead of adding an operator, so every
       // chain that gets a condition must end with CloseSqlCond. A null newCond leaves the chain
       // unchanged.
-      string text = ffValCond == (string) null ? "(" : ffValCond + " " + oper + " ";
+      string text = ffValCond == null ? "(" : ffValCond + " " + oper + " ";
       string str = text + newCond;
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
       return str;
     }
 
     public string CloseSqlCond(string ffValCond)
     {
       // A null chain means no condition was ever added, so null is returned instead of a lone ")".
-      if (ffValCond != (string) null)
+      if (ffValCond != null)
       {
         string str = ffValCond + ")";
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
         return str;
       }
-      GC.KeepAlive((object) this);
-      return (string) null;
+      GC.KeepAlive(this);
+      return null;
     }
 
     public string CreateSqlCondForPath(
@@ -761,7 +761,7 @@ internal partial class Stats2QueryProcessor : IDisposable
       [MarshalAs(UnmanagedType.U1)] bool IsFrag)
     {
       // The literal "null-path" is treated like null and produces no condition.
-      if (path != (string) null && path != "null-path")
+      if (path != null && path != "null-path")
       {
         // The path is lowercased before comparison, so "C:\Tools\A.EXE" is matched as
         // 'c:\tools\a.exe'.
@@ -778,16 +778,16 @@ internal partial class Stats2QueryProcessor : IDisposable
         // Single quotes are doubled so a quote in the path stays inside the SQL string literal.
         // For example, O'Neil becomes 'o''neil'.
         string sqlCondForPath = colName + text + "'" + str.Replace("'", "''") + "'";
-        GC.KeepAlive((object) this);
+        GC.KeepAlive(this);
         return sqlCondForPath;
       }
-      GC.KeepAlive((object) this);
-      return (string) null;
+      GC.KeepAlive(this);
+      return null;
     }
 
     public string CreateSqlCondForAppId(AppId appid, [MarshalAs(UnmanagedType.U1)] bool match)
     {
-      string ffValCond = (string) null;
+      string ffValCond = null;
       // Path and Sid are combined with AND when matching and with OR when excluding, so exclusion
       // drops a row that has either value. For example, Path "C:\App\*.exe" with match true and a
       // null Sid gives "(Path LIKE 'c:\app\%.exe')". If both parts are null the result is null,
@@ -812,7 +812,7 @@ internal partial class Stats2QueryProcessor : IDisposable
       this.m_results.Users.Clear();
       this.m_results.Ports.Clear();
       this.m_results.IpLookUpTable.Clear();
-      GC.KeepAlive((object) this);
+      GC.KeepAlive(this);
     }
 
     [HandleProcessCorruptedStateExceptions]
@@ -831,7 +831,7 @@ internal partial class Stats2QueryProcessor : IDisposable
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
-      GC.KeepAlive((object) this);
+      GC.SuppressFinalize(this);
+      GC.KeepAlive(this);
     }
 }
