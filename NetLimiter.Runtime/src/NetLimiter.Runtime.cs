@@ -325,9 +325,8 @@ internal partial class NativeHelpers
     [SecurityCritical]
     internal static unsafe int _initatexit_m()
     {
-      bool flag = true;
       int num = 0;
-      if (NativeHelpers.InitSyncObject() == flag)
+      if (NativeHelpers.InitSyncObject())
       {
         // 256 bytes hold 32 eight-byte function pointers, which matches the size of 32 set below.
         // Begin equal to end marks an empty exit list, and the stored pointer is kept encoded.
@@ -345,7 +344,7 @@ internal partial class NativeHelpers
     [SecurityCritical]
     internal static unsafe int _initatexit_app_domain()
     {
-      if (NativeHelpers.InitSyncObject() == true)
+      if (NativeHelpers.InitSyncObject())
       {
         IntPtr source = Marshal.AllocHGlobal(256);
         NativeHelpers.__onexitbegin_app_domain = (delegate*<void>*) NativeHelpers.EncodePointer(source.ToPointer());
@@ -478,8 +477,7 @@ namespace msclr.interop
         {
             // The string is copied to unmanaged UTF-16 memory, and the pointer is also written to
             // the caller's slot. That memory belongs to this object until FreeString.
-            IntPtr nativeString = Marshal.StringToHGlobalUni(_from_object);
-            this._ip = nativeString;
+            this._ip = Marshal.StringToHGlobalUni(_from_object);
             *(long*) _to_object = (long) this._ip.ToPointer();
             GC.KeepAlive(this);
         }
