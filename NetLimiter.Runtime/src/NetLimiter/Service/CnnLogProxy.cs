@@ -55,10 +55,9 @@ namespace NetLimiter.Service
             if (thread == null)
             {
                 waitEvent = new AutoResetEvent(false);
-                var thr = new Thread(this.DoWork);
-                thread = thr;
+                thread = new Thread(this.DoWork);
                 stopFlag = false;
-                thr.Start();
+                thread.Start();
             }
             // Keeps this instance reachable until Start returns, so the new thread is never left
             // running on an object that was collected mid-call.
@@ -101,8 +100,7 @@ namespace NetLimiter.Service
         {
             thread = null;
             waitEvent = null;
-            DateTime now = DateTime.Now;
-            lastNonEmptyEventsFetch = now;
+            lastNonEmptyEventsFetch = DateTime.Now;
             regListStats = new List<CnnLogEventFilterWrapper>();
             regListActual = new List<CnnLogEventFilter>();
             eventList = new LinkedList<Tuple<DateTime, CnnLogEvent>>();
