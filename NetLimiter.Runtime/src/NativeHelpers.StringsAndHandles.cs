@@ -377,8 +377,7 @@ internal partial class NativeHelpers {
 
     internal static unsafe void* PlacementNew(ulong _Size, void* _Where)
     {
-        void* location = (void*) _Where;
-        return location;
+        return _Where;
     }
 
     internal static unsafe char** PassCharPointerRef(char** _Val)
@@ -430,7 +429,7 @@ internal partial class NativeHelpers {
     /// </summary>
     internal static unsafe LoggerHandle* SetLoggerHandle(LoggerHandle* handle, ILogger logger)
     {
-        IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc((object) logger));
+        IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(logger));
         *(long*) (void*) handle = (long) pointer.ToPointer();
         return handle;
     }
@@ -1009,7 +1008,7 @@ internal partial class NativeHelpers {
     internal static unsafe ServiceHandle* SetServiceTarget(ServiceHandle* handle, CNLService service)
     {
         GCHandle gcHandle = GCHandle.FromIntPtr((IntPtr) (*(long*) (void*) handle));
-        gcHandle.Target = (object) service;
+        gcHandle.Target = service;
         return handle;
     }
 
@@ -1032,7 +1031,7 @@ internal partial class NativeHelpers {
     [SecuritySafeCritical]
     internal static unsafe ServiceHandle* AllocServiceHandle(ServiceHandle* handle)
     {
-        IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc((object) null));
+        IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(null));
         *(long*) (void*) handle = (long) pointer.ToPointer();
         return handle;
     }
